@@ -4,5 +4,5 @@ public static class DefaultInfo
 {
 	public static bool m_Encrypt = false;
 
-	public static Language m_Language = Language.ENGLISH;
+	public static Language m_Language = Language.us;
 }

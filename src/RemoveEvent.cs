@@ -18,7 +18,7 @@ public class RemoveEvent : MonoBehaviour
 
 	public bool m_RemoveSteerLock;
 
-	void Awkae()
+	void Awake()
 	{
 		this.gameObject.tag = "EventExit";
 	}

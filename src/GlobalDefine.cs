@@ -1,0 +1,4 @@
+// CarSpawner's using GlobalDefine: nothing of it is called.
+namespace GlobalDefine
+{
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// UIQuestionBox's reward item box: nothing of it is called.
+public class RewardItemBox : MonoBehaviour
+{
+}
