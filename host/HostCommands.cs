@@ -17,7 +17,14 @@ public class HostCommands
 	public void Start()
 	{
 		Engine.RegisterScene("Intro", () => Engine.CreateSceneRoot(typeof(IntroController)));
-		Engine.RegisterScene("Lobby", () => Engine.CreateSceneRoot(typeof(LobbyController)));
+		// the lobby scene's inspector names the race scene its start button loads; the mission lines' grid lies in the
+		// mission list (which UIEvent_Mission shows and hides in place of the car choice)
+		Engine.RegisterScene("Lobby", () =>
+		{
+			LobbyController lobby = (LobbyController)Engine.CreateSceneRoot(typeof(LobbyController));
+			lobby.m_GameScene = "TrackRace";
+			lobby.m_UIMission.m_UIGridMission.transform.SetParent(lobby.m_UIMission.m_MissionListObject.transform, false);
+		});
 		Engine.RegisterScene("TrackRace", () => Engine.CreateSceneRoot(typeof(TrackRace)));
 		Engine.RegisterScene("InfinityRace", () => Engine.CreateSceneRoot(typeof(InfinityRace)));
 		Engine.LoadScene("Intro");
@@ -75,14 +82,15 @@ public class HostCommands
 				return args[0] + " = " + Show(value);
 			}
 			case "get":
-			{
-				object target;
-				MemberInfo member = Member(args[0], out target);
-				object value = member is FieldInfo ? ((FieldInfo)member).GetValue(target) : ((PropertyInfo)member).GetValue(target);
-				return args[0] + " = " + Show(value);
-			}
+				return args[0] + " = " + Show(Read(args[0]));
 			case "add":
 				return Add(args);
+			case "press":
+				Named(args[0]).SendMessage("OnPress", bool.Parse(args[1]), SendMessageOptions.DontRequireReceiver);
+				return (bool.Parse(args[1]) ? "pressed " : "released ") + args[0];
+			case "click":
+				Named(args[0]).SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+				return "clicked " + args[0];
 			case "key":
 				Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), args[0]));
 				Engine.Frame();
@@ -138,30 +146,53 @@ public class HostCommands
 		return "called " + args[0] + "." + args[1] + (method.ReturnType == typeof(void) ? string.Empty : " = " + Show(result));
 	}
 
+	// Scene objects hold just the components given (they hand out no others), wired like the scene's
 	string Add(List<string> args)
 	{
 		int slash = args[0].IndexOf('/');
-		Transform parent = Live(TypeNamed(args[0].Substring(0, slash))).transform;
-		Transform t = parent;
+		string owner = args[0].Substring(0, slash);
+		Transform t = owner.StartsWith("@") ? Named(owner.Substring(1)).transform : Live(TypeNamed(owner)).transform;
+		bool made = false;
 		foreach (string part in args[0].Substring(slash + 1).Split('/'))
 		{
-			Transform child = t.Find(part);
-			if (child == null)
+			Transform child = t.Cast<Transform>().FirstOrDefault(c => c.name == part);
+			made = child == null;
+			if (made)
 			{
 				child = new GameObject(part).transform;
 				child.SetParent(t, false);
 			}
 			t = child;
 		}
-		foreach (string name in args.Skip(1))
-			t.gameObject.GetComponent(TypeNamed(name));
+		// a new object wakes once its fields (Component.field=json) are set, as a scene's object does
+		if (made)
+			t.gameObject.SetActive(false);
+		Dictionary<Type, Component> added = new Dictionary<Type, Component>();
+		foreach (string spec in args.Skip(1))
+		{
+			int dot = spec.IndexOf('.');
+			Type type = TypeNamed(dot < 0 ? spec : spec.Substring(0, dot));
+			if (!added.ContainsKey(type))
+				added[type] = Engine.AddSceneComponent(t.gameObject, type);
+			if (dot < 0)
+				continue;
+			int eq = spec.IndexOf('=');
+			MemberInfo member = MemberOf(type, spec.Substring(dot + 1, eq - dot - 1));
+			object value = FromJson(JsonDocument.Parse(spec.Substring(eq + 1)).RootElement, TypeOf(member));
+			if (member is FieldInfo)
+				((FieldInfo)member).SetValue(added[type], value);
+			else
+				((PropertyInfo)member).SetValue(added[type], value);
+		}
+		if (made)
+			t.gameObject.SetActive(true);
 		return "added " + args[0] + (args.Count > 1 ? " with " + string.Join(", ", args.Skip(1)) : string.Empty);
 	}
 
 	// A trigger collider with that tag and components (fields given as Component.field=json) enters the object.
 	string Trigger(List<string> args)
 	{
-		Component target = Live(TypeNamed(args[0]));
+		Component target = args[0].StartsWith("@") ? Named(args[0].Substring(1)).transform : Live(TypeNamed(args[0]));
 		List<string> specs = args.Skip(2).ToList();
 		Dictionary<string, List<string>> fields = new Dictionary<string, List<string>>();
 		foreach (string spec in specs)
@@ -173,15 +204,14 @@ public class HostCommands
 			if (dot >= 0)
 				fields[name].Add(spec.Substring(dot + 1));
 		}
-		GameObject go = Engine.CreateSceneRoot(typeof(BoxCollider)).gameObject;
-		go.name = "Trigger" + (fields.Count > 0 ? "_" + string.Join("_", fields.Keys) : string.Empty);
+		GameObject go = new GameObject("Trigger" + (fields.Count > 0 ? "_" + string.Join("_", fields.Keys) : string.Empty));
 		go.tag = args[1];
 		go.transform.position = target.transform.position;
-		Collider collider = go.GetComponent<BoxCollider>();
+		Collider collider = (Collider)Engine.AddSceneComponent(go, typeof(BoxCollider));
 		collider.isTrigger = true;
 		foreach (KeyValuePair<string, List<string>> f in fields)
 		{
-			Component c = go.GetComponent(TypeNamed(f.Key));
+			Component c = go.GetComponent(TypeNamed(f.Key)) ?? Engine.AddSceneComponent(go, TypeNamed(f.Key));
 			foreach (string assign in f.Value)
 			{
 				int eq = assign.IndexOf('=');
@@ -193,6 +223,8 @@ public class HostCommands
 					((PropertyInfo)member).SetValue(c, value);
 			}
 		}
+		// a track's trigger has long started when the car reaches it
+		Engine.StartNew(go.GetComponents<Component>());
 		target.gameObject.SendMessage("OnTriggerEnter", collider, SendMessageOptions.DontRequireReceiver);
 		target.gameObject.SendMessage("OnTriggerStay", collider, SendMessageOptions.DontRequireReceiver);
 		return go.name + " (" + args[1] + ") entered " + args[0];
@@ -247,11 +279,12 @@ public class HostCommands
 		throw new ArgumentException("no type " + name);
 	}
 
-	/// <summary>The scene's live component of that type, an active one first.</summary>
+	/// <summary>The scene's live component of that type, an active one first, the newest first: a script's own
+	/// (the spawned car's VehicleParent, the top message box) before a blank that the scene's wiring made earlier.</summary>
 	static Component Live(Type type)
 	{
 		List<Component> all = Engine.AllComponents.Where(c => type.IsInstanceOfType(c)).ToList();
-		Component found = all.FirstOrDefault(c => c.gameObject.activeInHierarchy) ?? all.FirstOrDefault();
+		Component found = all.LastOrDefault(c => c.gameObject.activeInHierarchy) ?? all.LastOrDefault();
 		if (found == null)
 			throw new ArgumentException("no live " + type.Name);
 		return found;
@@ -261,17 +294,51 @@ public class HostCommands
 	static GameObject Named(string name)
 	{
 		Component found = Engine.AllComponents.FirstOrDefault(c => c is Transform && c.name == name);
+		if (found == null && name.Contains("."))
+		{
+			// Type.member...: the object that path reads, e.g. one line of a list, UIEvent_Mission.m_TimeMissionList.2
+			object value = Read(name);
+			return value as GameObject ?? ((Component)value).gameObject;
+		}
 		return found != null ? found.gameObject : new GameObject(name);
 	}
 
+	/// <summary>The value of Type.member.member...; a number picks a list's item.</summary>
+	static object Read(string path)
+	{
+		int dot = path.LastIndexOf('.');
+		int index;
+		if (int.TryParse(path.Substring(dot + 1), out index))
+			return ((IList)Read(path.Substring(0, dot)))[index];
+		object target;
+		MemberInfo member = Member(path, out target);
+		return ValueOf(member, target);
+	}
+
+	// Type.member, or Type.member.member... through the values on the way (a number picks a list's item)
 	static MemberInfo Member(string path, out object target)
 	{
-		int dot = path.IndexOf('.');
-		Type type = TypeNamed(path.Substring(0, dot));
-		MemberInfo member = MemberOf(type, path.Substring(dot + 1));
+		string[] parts = path.Split('.');
+		Type type = TypeNamed(parts[0]);
+		MemberInfo member = MemberOf(type, parts[1]);
 		bool isStatic = member is FieldInfo ? ((FieldInfo)member).IsStatic : ((PropertyInfo)member).GetGetMethod(true).IsStatic;
 		target = isStatic ? null : Live(type);
+		for (int i = 2; i < parts.Length; i++)
+		{
+			target = ValueOf(member, target);
+			int index;
+			if (target is IList && int.TryParse(parts[i], out index))
+				target = ((IList)target)[index];
+			else
+				i--;
+			member = MemberOf(target.GetType(), parts[++i]);
+		}
 		return member;
+	}
+
+	static object ValueOf(MemberInfo member, object target)
+	{
+		return member is FieldInfo ? ((FieldInfo)member).GetValue(target) : ((PropertyInfo)member).GetValue(target);
 	}
 
 	static MemberInfo MemberOf(Type type, string name)

@@ -21,6 +21,8 @@ public static class Program
 		}
 		if (UnityEngine.Engine.QuitRequested)
 			Console.WriteLine("Application.Quit");
+		// Unity writes the PlayerPrefs when the game closes
+		UnityEngine.PlayerPrefs.Save();
 		return 0;
 	}
 }

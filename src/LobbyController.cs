@@ -439,7 +439,7 @@ public class LobbyController : MonoBehaviour {
 						SingletonMonoBehaviour<GameManager>.Instance.AddItem(SingletonMonoBehaviour<TableManager>.Instance.GetItemForType("playpoint"), (m_UserPlayPointLimit-SingletonMonoBehaviour<GameManager>.Instance.UserPlayPoint));
 					}
 				}
-				SingletonMonoBehaviour<GameManager>.Instance.UserInfo.m_UserPlayPointLastGenTime = SingletonMonoBehaviour<DataManager>.Instance.GetNowTime().AddSeconds(rest);
+				SingletonMonoBehaviour<GameManager>.Instance.UserInfo.m_UserPlayPointLastGenTime = SingletonMonoBehaviour<DataManager>.Instance.GetNowTime().AddSeconds(-rest);
 				SingletonMonoBehaviour<DataManager>.Instance.Save("SaveData", "data");
 				SetPlayPointLabel();
 			}
@@ -465,7 +465,7 @@ public class LobbyController : MonoBehaviour {
 							SingletonMonoBehaviour<GameManager>.Instance.UserCar.m_CarPlayPoint = tbCar.PlayPoint;
 						}
 					}
-					SingletonMonoBehaviour<GameManager>.Instance.UserCar.m_CarPlayPointLastGenTime = SingletonMonoBehaviour<DataManager>.Instance.GetNowTime().AddSeconds(rest);
+					SingletonMonoBehaviour<GameManager>.Instance.UserCar.m_CarPlayPointLastGenTime = SingletonMonoBehaviour<DataManager>.Instance.GetNowTime().AddSeconds(-rest);
 					SingletonMonoBehaviour<DataManager>.Instance.Save("SaveData", "data");
 					SetPlayPointLabel();
 				}

@@ -8,6 +8,7 @@ public class UIEvent_ETCShop : UIEvent
 {
 	public UIGrid m_UIGridShop;
 	public List<TBShop> m_ShopList = new List<TBShop>();
+	List<Transform> m_ItemList = new List<Transform>();
 
 	public override void Start()
 	{
@@ -16,6 +17,12 @@ public class UIEvent_ETCShop : UIEvent
 	// Shop list in OrderNumber order, one item per goods named by its Idx
 	public override void Init()
 	{
+		// Init again (a language change): the goods of the last Init go back to the pool first
+		for(int i = 0; i < m_ItemList.Count; i++)
+		{
+			SingletonMonoBehaviour<SpawnManager>.Instance.DeSpawn("ShopList_Icon", m_ItemList[i]);
+		}
+		m_ItemList.Clear();
 		m_ShopList = SingletonMonoBehaviour<TableManager>.Instance.GetShopList();
 		m_ShopList.Sort(delegate(TBShop a, TBShop b) { return a.OrderNumber.CompareTo(b.OrderNumber); });
 		for(int i = 0; i < m_ShopList.Count; i++)
@@ -25,9 +32,12 @@ public class UIEvent_ETCShop : UIEvent
 			item.localPosition = new Vector3(0, i, 0);
 			item.localScale = Vector3.one;
 			UI_PartsItem partsItem = item.GetComponent<UI_PartsItem>();
-			partsItem.m_TextLabel.text = SingletonMonoBehaviour<TableManager>.Instance.GetStringTBValue(m_ShopList[i].NameDescIdx, Language.none) + "\n" + m_ShopList[i].PayValue.ToString();
+			// goods / price
+			TBItem payItem = SingletonMonoBehaviour<TableManager>.Instance.GetItemForType(m_ShopList[i].PayType);
+			partsItem.m_TextLabel.text = SingletonMonoBehaviour<TableManager>.Instance.GetStringTBValue(m_ShopList[i].NameDescIdx, Language.none) + " / " + m_ShopList[i].PayValue.ToString() + " " + SingletonMonoBehaviour<TableManager>.Instance.GetStringTBValue(payItem.NameDescIdx, Language.none);
 			partsItem.m_UsePrefab = true;
 			partsItem.m_Eventer = this;
+			m_ItemList.Add(item);
 		}
 		m_UIGridShop.Reposition();
 	}
@@ -65,6 +75,7 @@ public class UIEvent_ETCShop : UIEvent
 			if(m_ShopList[i].Idx.ToString() == select.name)
 			{
 				shop = m_ShopList[i];
+				break;
 			}
 		}
 		if(shop == null)

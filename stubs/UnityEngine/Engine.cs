@@ -79,6 +79,12 @@ namespace UnityEngine
 			return Add(go, script, Placeholder.Wiring.Scene);
 		}
 
+		/// <summary>A component of a scene object, wired like a scene.</summary>
+		public static Component AddSceneComponent(GameObject go, Type type)
+		{
+			return Add(go, type, Placeholder.Wiring.Scene);
+		}
+
 		/// <summary>A key pressed for the next frame.</summary>
 		public static void PressKey(KeyCode key)
 		{
@@ -114,16 +120,7 @@ namespace UnityEngine
 			Time.time += Time.deltaTime;
 			Time.realtimeSinceStartup += Time.fixedDeltaTime;
 			List<Component> live = new List<Component>(AllComponents);
-			foreach (Component c in live)
-			{
-				if (c is MonoBehaviour && !c.m_Started && Runs(c))
-				{
-					c.m_Started = true;
-					object r = Call(c, "Start", null);
-					if (r is IEnumerator)
-						((MonoBehaviour)c).StartCoroutine((IEnumerator)r);
-				}
-			}
+			StartNew(live);
 			float dt = Time.deltaTime;
 			for (m_FixedTime += dt; m_FixedTime >= Time.fixedDeltaTime - 0.00001f; m_FixedTime -= Time.fixedDeltaTime)
 			{
@@ -146,6 +143,21 @@ namespace UnityEngine
 			Broadcast(live, "LateUpdate");
 			EndOfFrame();
 			Input.m_KeysDown.Clear();
+		}
+
+		/// <summary>Start for those of the components that run and have not started yet.</summary>
+		public static void StartNew(IEnumerable<Component> components)
+		{
+			foreach (Component c in components)
+			{
+				if (c is MonoBehaviour && !c.m_Started && Runs(c))
+				{
+					c.m_Started = true;
+					object r = Call(c, "Start", null);
+					if (r is IEnumerator)
+						((MonoBehaviour)c).StartCoroutine((IEnumerator)r);
+				}
+			}
 		}
 
 		/// <summary>Destroys what is due and activates a loaded scene.</summary>

@@ -77,7 +77,8 @@ namespace UnityEngine
 					if (type.IsInstanceOfType(c))
 						return c;
 				}
-				return Child(owner, name).gameObject.GetComponent(type);
+				// a scene object of its own, below the scene's root rather than below the screen that names it first
+				return Child(owner.root, name).gameObject.GetComponent(type);
 			}
 			if (depth > 4)
 				return value;

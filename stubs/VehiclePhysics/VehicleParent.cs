@@ -6,9 +6,9 @@ public class VehicleParent : MonoBehaviour
 	public Wheel[] wheels = new Wheel[0];
 
 	/// <summary>
-	/// How many wheels touch the ground; the host writes it (0 = airborne).
+	/// How many wheels touch the ground; the host writes it (0 = airborne). A car starts on its four wheels.
 	/// </summary>
-	public int groundedWheels;
+	public int groundedWheels = 4;
 	public bool m_TerrainTag;
 	public bool m_BoostEventing;
 	public bool boostButton;
