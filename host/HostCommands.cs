@@ -74,12 +74,7 @@ public class HostCommands
 			{
 				object target;
 				MemberInfo member = Member(args[0], out target);
-				object value = FromJson(JsonDocument.Parse(string.Join(" ", args.Skip(1))).RootElement, TypeOf(member));
-				if (member is FieldInfo)
-					((FieldInfo)member).SetValue(target, value);
-				else
-					((PropertyInfo)member).SetValue(target, value);
-				return args[0] + " = " + Show(value);
+				return args[0] + " = " + Show(SetValue(member, target, string.Join(" ", args.Skip(1))));
 			}
 			case "get":
 				return args[0] + " = " + Show(Read(args[0]));
@@ -164,26 +159,10 @@ public class HostCommands
 			}
 			t = child;
 		}
-		// a new object wakes once its fields (Component.field=json) are set, as a scene's object does
+		// a new object wakes once its fields are set, as a scene's object does
 		if (made)
 			t.gameObject.SetActive(false);
-		Dictionary<Type, Component> added = new Dictionary<Type, Component>();
-		foreach (string spec in args.Skip(1))
-		{
-			int dot = spec.IndexOf('.');
-			Type type = TypeNamed(dot < 0 ? spec : spec.Substring(0, dot));
-			if (!added.ContainsKey(type))
-				added[type] = Engine.AddSceneComponent(t.gameObject, type);
-			if (dot < 0)
-				continue;
-			int eq = spec.IndexOf('=');
-			MemberInfo member = MemberOf(type, spec.Substring(dot + 1, eq - dot - 1));
-			object value = FromJson(JsonDocument.Parse(spec.Substring(eq + 1)).RootElement, TypeOf(member));
-			if (member is FieldInfo)
-				((FieldInfo)member).SetValue(added[type], value);
-			else
-				((PropertyInfo)member).SetValue(added[type], value);
-		}
+		Fill(t.gameObject, args.Skip(1));
 		if (made)
 			t.gameObject.SetActive(true);
 		return "added " + args[0] + (args.Count > 1 ? " with " + string.Join(", ", args.Skip(1)) : string.Empty);
@@ -193,41 +172,34 @@ public class HostCommands
 	string Trigger(List<string> args)
 	{
 		Component target = args[0].StartsWith("@") ? Named(args[0].Substring(1)).transform : Live(TypeNamed(args[0]));
-		List<string> specs = args.Skip(2).ToList();
-		Dictionary<string, List<string>> fields = new Dictionary<string, List<string>>();
-		foreach (string spec in specs)
-		{
-			int dot = spec.IndexOf('.');
-			string name = dot < 0 ? spec : spec.Substring(0, dot);
-			if (!fields.ContainsKey(name))
-				fields[name] = new List<string>();
-			if (dot >= 0)
-				fields[name].Add(spec.Substring(dot + 1));
-		}
-		GameObject go = new GameObject("Trigger" + (fields.Count > 0 ? "_" + string.Join("_", fields.Keys) : string.Empty));
+		GameObject go = new GameObject("Trigger");
+		go.SetActive(false);
 		go.tag = args[1];
 		go.transform.position = target.transform.position;
 		Collider collider = (Collider)Engine.AddSceneComponent(go, typeof(BoxCollider));
 		collider.isTrigger = true;
-		foreach (KeyValuePair<string, List<string>> f in fields)
-		{
-			Component c = go.GetComponent(TypeNamed(f.Key)) ?? Engine.AddSceneComponent(go, TypeNamed(f.Key));
-			foreach (string assign in f.Value)
-			{
-				int eq = assign.IndexOf('=');
-				MemberInfo member = MemberOf(c.GetType(), assign.Substring(0, eq));
-				object value = FromJson(JsonDocument.Parse(assign.Substring(eq + 1)).RootElement, TypeOf(member));
-				if (member is FieldInfo)
-					((FieldInfo)member).SetValue(c, value);
-				else
-					((PropertyInfo)member).SetValue(c, value);
-			}
-		}
+		Fill(go, args.Skip(2));
+		go.SetActive(true);
 		// a track's trigger has long started when the car reaches it
 		Engine.StartNew(go.GetComponents<Component>());
 		target.gameObject.SendMessage("OnTriggerEnter", collider, SendMessageOptions.DontRequireReceiver);
 		target.gameObject.SendMessage("OnTriggerStay", collider, SendMessageOptions.DontRequireReceiver);
-		return go.name + " (" + args[1] + ") entered " + args[0];
+		return "trigger (" + args[1] + ") entered " + args[0];
+	}
+
+	// Components (Component or Component.field=json) on a scene object, wired like the scene's
+	static void Fill(GameObject go, IEnumerable<string> specs)
+	{
+		foreach (string spec in specs)
+		{
+			int dot = spec.IndexOf('.');
+			Type type = TypeNamed(dot < 0 ? spec : spec.Substring(0, dot));
+			Component c = go.GetComponent(type) ?? Engine.AddSceneComponent(go, type);
+			if (dot < 0)
+				continue;
+			int eq = spec.IndexOf('=');
+			SetValue(MemberOf(type, spec.Substring(dot + 1, eq - dot - 1)), c, spec.Substring(eq + 1));
+		}
 	}
 
 	string Labels(Transform under)
@@ -339,6 +311,16 @@ public class HostCommands
 	static object ValueOf(MemberInfo member, object target)
 	{
 		return member is FieldInfo ? ((FieldInfo)member).GetValue(target) : ((PropertyInfo)member).GetValue(target);
+	}
+
+	static object SetValue(MemberInfo member, object target, string json)
+	{
+		object value = FromJson(JsonDocument.Parse(json).RootElement, TypeOf(member));
+		if (member is FieldInfo)
+			((FieldInfo)member).SetValue(target, value);
+		else
+			((PropertyInfo)member).SetValue(target, value);
+		return value;
 	}
 
 	static MemberInfo MemberOf(Type type, string name)
