@@ -26,7 +26,17 @@ public class HostCommands
 			lobby.m_UIMission.m_UIGridMission.transform.SetParent(lobby.m_UIMission.m_MissionListObject.transform, false);
 		});
 		Engine.RegisterScene("TrackRace", () => Engine.CreateSceneRoot(typeof(TrackRace)));
-		Engine.RegisterScene("InfinityRace", () => Engine.CreateSceneRoot(typeof(InfinityRace)));
+		// the infinity scene's inspector: a car spawn point, and the track's groups of blocks (a start block, then
+		// straights and jumps) with how many blocks each group gives and their weights
+		Engine.RegisterScene("InfinityRace", () =>
+		{
+			TrackManager track = ((InfinityRace)Engine.CreateSceneRoot(typeof(InfinityRace))).m_TrackManager;
+			new GameObject("P1").transform.SetParent(track.transform.Find("SpawnPoint"), false);
+			track.m_FrontSpawnCount = 2;
+			SetValue(MemberOf(typeof(TrackManager), "m_TrackOder"), track, "[1,1000]");
+			SetValue(MemberOf(typeof(TrackManager), "m_TrackSelectList"), track, "[{\"m_TrackLists\":[{\"m_TrackListName\":\"Start\",\"m_SelectPercent\":1}]},"
+				+ "{\"m_TrackLists\":[{\"m_TrackListName\":\"Straight\",\"m_SelectPercent\":2},{\"m_TrackListName\":\"Jump\",\"m_SelectPercent\":1}]}]");
+		});
 		Engine.LoadScene("Intro");
 	}
 

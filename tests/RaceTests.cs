@@ -5,11 +5,9 @@ using Xunit;
 
 public class RaceTests
 {
-	// What the infinity race scene's inspector holds: a spawn point, the block groups in order and their weights
+	// The block groups in order and their weights (a zero-weight Loop), in place of the host's
 	static readonly string[] Infinity =
 	{
-		"add TrackManager/SpawnPoint/P1",
-		"set TrackManager.m_FrontSpawnCount 2",
 		"set TrackManager.m_TrackOder [1,9]",
 		"set TrackManager.m_TrackSelectList [{\"m_TrackLists\":[{\"m_TrackListName\":\"Start\",\"m_SelectPercent\":1}]},"
 			+ "{\"m_TrackLists\":[{\"m_TrackListName\":\"Straight\",\"m_SelectPercent\":1},{\"m_TrackListName\":\"Jump\",\"m_SelectPercent\":2},"
