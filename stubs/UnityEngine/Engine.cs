@@ -161,7 +161,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Destroys what is due and activates a loaded scene.</summary>
-		public static void EndOfFrame()
+		static void EndOfFrame()
 		{
 			foreach (KeyValuePair<Object, float> d in m_DestroyQueue.ToArray())
 			{
