@@ -76,7 +76,12 @@ public class ServiceTests
 		using (Game game = new Game())
 		{
 			game.EnterLobby();
+			Assert.Equal("Lobby01", game.Get("SoundManager.m_BGM.clip"));
 			Assert.Equal("True", game.Get("SoundManager.m_BGM.isPlaying"));
+			// Sources are found by their clip's name: another sound takes another source, the same one its own again
+			string embelm = game.Run("call SoundManager FindAudioSource Embelm");
+			Assert.NotEqual(embelm, game.Run("call SoundManager FindAudioSource effect_ui_button_01"));
+			Assert.Equal(embelm, game.Run("call SoundManager FindAudioSource Embelm"));
 			game.Run("call SoundManager SetMuteBGM true");
 			Assert.Equal("False", game.Get("SoundManager.m_BGM.isPlaying"));
 			game.Run("call SoundManager SetMuteBGM false");
@@ -89,6 +94,9 @@ public class ServiceTests
 			game.EnterLobby();
 			Assert.Equal("False", game.Get("SoundManager.m_BGM.isPlaying"));
 			Assert.Equal("False", game.Get("SoundManager.EnableSoundEffect"));
+
+			game.Run("load TrackRace", "frames 2");
+			Assert.Equal("Game", game.Get("SoundManager.m_BGM.clip"));
 		}
 	}
 }

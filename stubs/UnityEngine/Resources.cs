@@ -16,7 +16,7 @@ namespace UnityEngine
 			get { return Path.Combine(AppContext.BaseDirectory, "Resources"); }
 		}
 
-		/// <summary>A TextAsset for a text file under Resources/, else a blank placeholder prefab named after the path.</summary>
+		/// <summary>An AudioClip for a sound file (.wav) under Resources/, a TextAsset for any other file, else a blank placeholder prefab named after the path.</summary>
 		public static Object Load(string path)
 		{
 			Object asset;
@@ -31,7 +31,7 @@ namespace UnityEngine
 				{
 					if (Path.GetFileNameWithoutExtension(f) == file)
 					{
-						asset = new TextAsset(File.ReadAllText(f));
+						asset = Path.GetExtension(f) == ".wav" ? (Object)new AudioClip() : new TextAsset(File.ReadAllText(f));
 						asset.name = file;
 					}
 				}
