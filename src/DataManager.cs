@@ -54,25 +54,27 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
 	public bool Load(params string[] path)
 	{
 		m_FilePath = GetFilePath(path);
-		if(!File.Exists(m_FilePath))
+		SaveData data = null;
+		if(File.Exists(m_FilePath))
+		{
+			try
+			{
+				using(StreamReader reader = new StreamReader(m_FilePath))
+				{
+					data = (SaveData)GetSerializer().Deserialize(reader);
+				}
+			}
+			catch(Exception e)
+			{
+				Debug.Log("DataManager.Load failed: " + e.Message);
+			}
+		}
+		// a missing or unreadable save: the start goes on as for a new player
+		if(data == null)
 		{
 			m_HaveData = false;
 			m_NotFoundSaveData = true;
 			m_NotFoundCloudData = true;		// nothing is fetched from a cloud here
-			return false;
-		}
-
-		SaveData data = null;
-		try
-		{
-			using(StreamReader reader = new StreamReader(m_FilePath))
-			{
-				data = (SaveData)GetSerializer().Deserialize(reader);
-			}
-		}
-		catch(Exception e)
-		{
-			Debug.Log("DataManager.Load failed: " + e.Message);
 			return false;
 		}
 

@@ -1,11 +1,13 @@
 // Jobs 1-2 (JOBS.md): the intro scene, run from the host.
 using System.Globalization;
+using System.IO;
 using Xunit;
 
 public class IntroTests
 {
 	// Job 1: no save file yet (the harmless mistake): the start goes on, the touch prompt shows after
-	// m_WaitTouchDealy (3 s) and the language comes from the machine; with a save the saved language stays.
+	// m_WaitTouchDealy (3 s) and the language comes from the machine; with a save the saved language stays, with an
+	// unreadable one it comes from the machine again.
 	[Fact]
 	public void StartUpShowsTheTouchPromptAndTakesTheMachineLanguageOnlyWithoutASave()
 	{
@@ -28,6 +30,13 @@ public class IntroTests
 				game.Run("seconds 3.2");
 				Assert.Equal("True", game.Get("IntroController.m_TouchObject.activeSelf"));
 				Assert.Equal("jp", game.Get("DefaultInfo.m_Language"));
+
+				// a save that can't be read is no save
+				File.WriteAllBytes(Path.Combine(game.Folder, "SaveData", "data"), new byte[] { 1, 2, 3 });
+				game.Start();
+				game.Run("seconds 3.2");
+				Assert.Equal("True", game.Get("IntroController.m_TouchObject.activeSelf"));
+				Assert.Equal("kr", game.Get("DefaultInfo.m_Language"));
 			}
 		}
 		finally

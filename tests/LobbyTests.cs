@@ -253,6 +253,9 @@ public class LobbyTests
 			game.Run("call UI_Message OnOK", "frames 1");
 			Assert.Equal("2000", game.Get("LobbyController.m_GoldLabel.text"));
 			Assert.Equal("9", game.Get("LobbyController.m_RubyLabel.text"));
+
+			game.Run("set GameManager.UserLevel 9", "set GameManager.UserInfo.m_UserLevelExp 900", "call LobbyController SetUserLevelLabel", "call UI_Message OnOK", "seconds 4");
+			Assert.Contains(AchievementsId.Tunnder, Singleton<GooglePlayManager>.Instance.m_UnlockedAchievements);
 		}
 	}
 

@@ -30,7 +30,7 @@ public class RuleTests
 			Assert.Equal("1|0.2|0.2|1", Tables.GetCarTunning("Car01_NameColor_02").List);
 			Assert.Equal(string.Empty, Tables.GetUserLevel(5).UserLevelEventType);
 			Assert.Equal(3, Tables.GetMaxCarPortLevel());
-			Assert.Equal(5, Tables.GetUserMaxLevel());
+			Assert.Equal(30, Tables.GetUserMaxLevel());
 			List<TBCarTunning> bodyColors = Tables.GetCarTunningList("CAR01", "Body_Color");
 			Assert.Equal(3, bodyColors.Count);
 			Assert.Equal("body_color", bodyColors[0].Type);
