@@ -1,11 +1,11 @@
-// Jobs 1-2 (JOBS.md): the intro scene, run from the host.
+// The intro scene's jobs, start-up and entering the lobby, run from the host.
 using System.Globalization;
 using System.IO;
 using Xunit;
 
 public class IntroTests
 {
-	// Job 1: no save file yet (the harmless mistake): the start goes on, the touch prompt shows after
+	// Start-up: no save file yet (the harmless mistake): the start goes on, the touch prompt shows after
 	// m_WaitTouchDealy (3 s) and the language comes from the machine; with a save the saved language stays, with an
 	// unreadable one it comes from the machine again.
 	[Fact]
@@ -45,7 +45,7 @@ public class IntroTests
 		}
 	}
 
-	// Job 2: LoadLobbyScene counts the logins (same day +1, another day 1, total +1), saves and loads "Lobby".
+	// Entering the lobby: LoadLobbyScene counts the logins (same day +1, another day 1, total +1), saves and loads "Lobby".
 	[Fact]
 	public void EnteringTheLobbyCountsLoginsAndSavesThem()
 	{

@@ -1,4 +1,4 @@
-// Jobs 3-14 (JOBS.md): the lobby and its screens, run from the host as a person would use them.
+// The lobby's jobs and its screens, run from the host as a person would use them.
 using System;
 using System.Linq;
 using Xunit;
@@ -23,7 +23,7 @@ public class LobbyTests
 		game.Run("call LobbyController OpenCarShop", "frames 2", "call UIEvent_CarShop SelectItem @UI_SelectButton_Right", "frames 2", "call UIEvent_CarShop BuyCar", "frames 5");
 	}
 
-	// Job 3: a new player gets the settings table's start values; a returning one gets the saved cars, gold and car back.
+	// First and returning start: a new player gets the settings table's start values; a returning one gets the saved cars, gold and car back.
 	[Fact]
 	public void NewPlayerGetsTheStartValuesAndAReturningOneTheSavedOnes()
 	{
@@ -50,7 +50,7 @@ public class LobbyTests
 		}
 	}
 
-	// Job 4: left/right switch the selected car, the buttons hide at the ends, the choice is kept.
+	// Switching owned cars: left/right switch the selected car, the buttons hide at the ends, the choice is kept.
 	[Fact]
 	public void SwitchingCarsMovesTheSelectionAndKeepsIt()
 	{
@@ -71,7 +71,7 @@ public class LobbyTests
 		}
 	}
 
-	// Job 5: browse the car shop (price and mark follow the car), a ruby shortage, cancel, buy, then a full carport.
+	// Car shop: browse the car shop (price and mark follow the car), a ruby shortage, cancel, buy, then a full carport.
 	[Fact]
 	public void CarShopShowsPricesRefusesShortagesSellsAndStopsAtAFullCarport()
 	{
@@ -100,7 +100,7 @@ public class LobbyTests
 		}
 	}
 
-	// Job 6: parts add up price and time, a gold shortage, undo one part, tune, finish it for ruby,
+	// Tuning: parts add up price and time, a gold shortage, undo one part, tune, finish it for ruby,
 	// the tune level up opens the ability pop-up and the chosen stat goes up.
 	[Fact]
 	public void TuningAddsUpPartsPaysAndLevelsTheCarUp()
@@ -141,7 +141,7 @@ public class LobbyTests
 		}
 	}
 
-	// Job 7: the mission list, terms refused (user level, tune level), a mission on the car counts down
+	// Time missions: the mission list, terms refused (user level, tune level), a mission on the car counts down
 	// in the lobby, completes after its 60 s and pays its exp reward.
 	[Fact]
 	public void TimeMissionChecksTermsRunsOnACarAndPaysItsReward()
@@ -179,7 +179,7 @@ public class LobbyTests
 		}
 	}
 
-	// Job 8: the other shop lists the shop table; a tap pays and adds the goods, or shows the shortage.
+	// Other shop: the other shop lists the shop table; a tap pays and adds the goods, or shows the shortage.
 	[Fact]
 	public void OtherShopSellsItsGoodsForTheirPayItem()
 	{
@@ -200,7 +200,7 @@ public class LobbyTests
 		}
 	}
 
-	// Job 9: the carport pop-up shows this and the next level; the upgrade needs the level, then the gold.
+	// Carport upgrade: the carport pop-up shows this and the next level; the upgrade needs the level, then the gold.
 	[Fact]
 	public void CarportUpgradeNeedsLevelAndGoldThenRaisesTheCapacity()
 	{
@@ -227,7 +227,7 @@ public class LobbyTests
 		}
 	}
 
-	// Job 10: play points refill by one each 300 s, the seconds left over counting toward the next; enough exp (a mission finished early for ruby) raises
+	// Play points and user level: play points refill by one each 300 s, the seconds left over counting toward the next; enough exp (a mission finished early for ruby) raises
 	// the user level, refills the play points, pays the level's reward through a message and unlocks the achievement.
 	[Fact]
 	public void PlayPointsRefillAndExpRaisesTheUserLevel()
@@ -259,7 +259,7 @@ public class LobbyTests
 		}
 	}
 
-	// Job 11: the language pop-up switches the language, the texts follow, and it is saved.
+	// Language: the language pop-up switches the language, the texts follow, and it is saved.
 	[Fact]
 	public void LanguageSelectionChangesTheTextsAndIsSaved()
 	{
@@ -279,7 +279,7 @@ public class LobbyTests
 		}
 	}
 
-	// Job 12: too few play points show the shortage; enough are taken (the car's first), saved, and the race loads.
+	// Starting a race: too few play points show the shortage; enough are taken (the car's first), saved, and the race loads.
 	[Fact]
 	public void StartingARaceTakesPlayPointsOrShowsTheShortage()
 	{
@@ -298,7 +298,7 @@ public class LobbyTests
 		}
 	}
 
-	// Job 13: Escape asks to quit, closes the top message box, closes an open screen; stat explanations; OK quits.
+	// Messages and exit: Escape asks to quit, closes the top message box, closes an open screen; stat explanations; OK quits.
 	[Fact]
 	public void EscapeAsksToQuitAndClosesWhatIsOpen()
 	{
@@ -321,7 +321,7 @@ public class LobbyTests
 		}
 	}
 
-	// Job 14: the hidden menu opens only with its pattern; "2" adds 1000 gold, "3" 30 ruby, "1" resets progress.
+	// Hidden developer menu: the hidden menu opens only with its pattern; "2" adds 1000 gold, "3" 30 ruby, "1" resets progress.
 	[Fact]
 	public void HiddenMenuOpensOnlyWithItsPattern()
 	{

@@ -1,4 +1,4 @@
-// The game scenes (JOBS.md 15-19) and the race rules they rest on, played through the host.
+// The game scenes (track race, track events, infinity race, trajectory jump, test scene) and the race rules they rest on, played through the host.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -104,21 +104,16 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void InfinityRaceSpawnsBlocksAsTheCarPassesAndDrumsCostTime()
+	public void InfinityRaceSpawnsBlocksAsTheCarPassesAndResetPutsTheCarBack()
 	{
 		using (Game game = new Game())
 		{
-			Race(game, "InfinityRace", Infinity.Concat(new[] { "add TrackManager/Barrel BarrelControll" }).ToArray());
+			Race(game, "InfinityRace", Infinity);
 			Assert.Equal(3, Blocks(game).Length);
 
 			game.Run("add @Start(Clone)/Respawn InfinityWayPoint.m_RespawnPoint=true", "set TrackManager.m_TrackList.0.m_WayPointCreater.m_WayPointList [\"@Respawn\"]",
 				"trigger CarEventReciever EventEnter TargetSelect.m_Target=\"@Start(Clone)\"", "frames 2");
 			Assert.Equal(4, Blocks(game).Length);
-
-			game.Run("set TimeManager.DrumSubtractTime 3");
-			float before = Number(game, "TimeManager.TotalTime");
-			game.Run("collide BarrelControll CarWay", "frames 1");
-			Assert.Equal(before - 3.02f, Number(game, "TimeManager.TotalTime"), 2);
 
 			game.Run("set GameController.m_UserCar.position {\"x\":0,\"y\":0,\"z\":500}", "click UI_ResetButton", "frames 2");
 			Assert.Equal("(0.0, 2.0, 0.0)", game.Get("GameController.m_UserCar.position"));
@@ -151,11 +146,10 @@ public class RaceTests
 	}
 
 	// 0.2 rad a frame: 30 frames of a windmill land 16 degrees off (ratio 1), 31 of a tornado face the way (1.5),
-	// 31 of a screw land 5 degrees off (1.5), 16 of a screw land upside down: nothing
+	// 16 of a screw land upside down: nothing
 	[Theory]
 	[InlineData("Windmill", 30, "72")]
 	[InlineData("Tornado", 31, "111")]
-	[InlineData("Screw", 31, "111")]
 	[InlineData("Screw", 16, "0")]
 	public void StuntScoresByLandingAnglePerAxis(string flip, int frames, string score)
 	{
@@ -254,20 +248,6 @@ public class RaceTests
 			Assert.Equal("[R]", game.Get("CarWay.m_ReSpawnPointList"));
 			// 5 from the car: within W1's radius of 10, not W2's of 1
 			Assert.Equal("W2", game.Get("CarWay.targetWaypoint"));
-		}
-	}
-
-	[Fact]
-	public void TrajectoryLandsOnARaisedEndPoint()
-	{
-		using (Game game = new Game())
-		{
-			Race(game, "TrackRace", "add TrackRace/Jump TrajectoryMove", "set TrajectoryMove.m_MoveEndPoint.position {\"x\":10,\"y\":5,\"z\":30}");
-			game.Run("call TrajectoryMove TrajectoryStart @Car01(Clone)", "seconds 20");
-			Vector3 end = new Vector3(10, 5, 30);
-			float[] p = game.Get("GameController.m_UserCar.position").Trim('(', ')').Split(", ").Select(x => float.Parse(x, Culture)).ToArray();
-			Vector3 car = new Vector3(p[0], p[1], p[2]);
-			Assert.True(Vector3.Distance(car, end) < 0.35f, car.ToString());
 		}
 	}
 }

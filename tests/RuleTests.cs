@@ -1,4 +1,4 @@
-// The rules the lobby jobs rest on (and job 23, save and tables): tables, items, save, play points, levels, message boxes.
+// The rules the lobby jobs rest on (and saving and the tables): tables, items, save, play points, levels, message boxes.
 using System;
 using System.Collections.Generic;
 using Xunit;

@@ -1,4 +1,4 @@
-// The services and settings (JOBS.md 20-22): Facebook panel, leaderboard text, sound.
+// The services and settings: Facebook panel, leaderboard text, sound.
 using System;
 using System.IO;
 using UnityEngine;
