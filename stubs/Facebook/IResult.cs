@@ -27,10 +27,10 @@ namespace Facebook.Unity
 	class Result : IGraphResult, IShareResult
 	{
 		public string Error { get; set; }
-		public bool Cancelled { get; set; }
-		public IDictionary<string, object> ResultDictionary { get; set; }
+		public bool Cancelled { get; }
+		public IDictionary<string, object> ResultDictionary { get; }
 		public Texture2D Texture { get; set; }
-		public string PostId { get; set; }
+		public string PostId { get; }
 
 		public Result()
 		{

@@ -1,5 +1,5 @@
 // Stand-in for the game's Google Play games manager (not the plug-in's code): a plain sign-in service that signs in the machine's local user
-// and records achievements, the leaderboard score and the cloud save; nothing goes to the internet.
+// and records achievements and the leaderboard score; nothing goes to the internet.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -7,7 +7,6 @@ using UnityEngine;
 public class GooglePlayManager
 {
 	public bool bLogin;
-	public bool m_Initialized;
 	public bool m_LeaderBoardWriteComplete;
 
 	/// <summary>
@@ -20,17 +19,11 @@ public class GooglePlayManager
 	/// </summary>
 	public long m_LeaderBoardScore;
 
-	/// <summary>
-	/// The last data saved to the cloud (null when none).
-	/// </summary>
-	public byte[] m_CloudData;
-
 	string m_UserName;
 	Texture2D m_UserImage;
 
 	public void Init()
 	{
-		m_Initialized = true;
 	}
 
 	/// <summary>
@@ -96,12 +89,10 @@ public class GooglePlayManager
 	}
 
 	/// <summary>
-	/// Saves the data to the cloud and calls back with true when signed in.
+	/// Calls back with true when signed in, as a save to the cloud would; the data is not kept.
 	/// </summary>
 	public void SaveToCloud(byte[] data, Action<bool> callback)
 	{
-		if (bLogin)
-			m_CloudData = data;
 		if (callback != null)
 			callback(bLogin);
 	}

@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine (its built-in components: Animator, Rigidbody, colliders, camera, audio, renderers),
-// not Unity's code. Nothing is simulated, drawn or heard: each holds the values the scripts set.
+// not Unity's code. Nothing is simulated, drawn or heard: each holds only the values that are read back.
 using System;
 using System.Collections.Generic;
 
@@ -50,10 +50,7 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public Vector3 angularVelocity;
 		public float mass = 1f;
-		public bool isKinematic;
-		public bool useGravity = true;
 
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
@@ -87,7 +84,6 @@ namespace UnityEngine
 			m_Other = other;
 		}
 
-		public GameObject gameObject { get { return m_Other; } }
 		public Transform transform { get { return m_Other.transform; } }
 	}
 
@@ -122,29 +118,22 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		readonly Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
-		public Color color = Color.white;
-
 		public void SetTexture(string propertyName, Texture texture)
 		{
-			m_Textures[propertyName] = texture;
 		}
 
 		public void SetColor(string propertyName, Color value)
 		{
-			color = value;
 		}
 	}
 
 	public class Renderer : Component
 	{
 		Material m_Material;
-		public bool enabled = true;
 
 		public Material material
 		{
 			get { return m_Material ?? (m_Material = new Material()); }
-			set { m_Material = value; }
 		}
 	}
 
@@ -154,13 +143,8 @@ namespace UnityEngine
 
 	public struct Ray
 	{
-		public Vector3 origin;
-		public Vector3 direction;
-
 		public Ray(Vector3 origin, Vector3 direction)
 		{
-			this.origin = origin;
-			this.direction = direction.normalized;
 		}
 	}
 

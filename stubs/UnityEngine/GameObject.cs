@@ -17,10 +17,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name) : this(name, false)
 		{
 		}
@@ -64,11 +60,6 @@ namespace UnityEngine
 			m_Active = value;
 			if (parentActive && !m_Asset)
 				Engine.ActivityChanged(this, value);
-		}
-
-		public bool CompareTag(string tag)
-		{
-			return this.tag == tag;
 		}
 
 		public T GetComponent<T>()
@@ -130,21 +121,6 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			return Engine.Add(this, type, Placeholder.Wiring.None);
-		}
-
-		public void SendMessage(string methodName)
-		{
-			SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			SendMessage(methodName, null, options);
 		}
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)

@@ -48,11 +48,6 @@ namespace UnityEngine
 			return base.GetHashCode();
 		}
 
-		public override string ToString()
-		{
-			return name + " (" + GetType().Name + ")";
-		}
-
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			return (T)Placeholder.Copy(original, null);
@@ -61,20 +56,6 @@ namespace UnityEngine
 		public static Object Instantiate(Object original)
 		{
 			return Placeholder.Copy(original, null);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object copy = Placeholder.Copy(original, null);
-			Transform t = TransformOf(copy);
-			t.position = position;
-			t.rotation = rotation;
-			return copy;
-		}
-
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
-		{
-			return (T)Placeholder.Copy(original, parent);
 		}
 
 		internal static Transform TransformOf(Object o)
@@ -107,11 +88,6 @@ namespace UnityEngine
 			Transform t = TransformOf(target);
 			t.SetParent(null);
 			t.gameObject.m_Kept = true;
-		}
-
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			return (T)FindObjectOfType(typeof(T));
 		}
 
 		public static Object FindObjectOfType(Type type)

@@ -45,11 +45,6 @@ namespace UnityEngine
 			m_Loaded[path] = asset;
 			return asset;
 		}
-
-		public static T Load<T>(string path) where T : Object
-		{
-			return Load(path) as T;
-		}
 	}
 
 	public class TextAsset : Object
@@ -147,14 +142,11 @@ namespace UnityEngine
 
 namespace UnityEngine
 {
-	/// <summary>Form data for a web request: the binary fields added to it.</summary>
+	/// <summary>Form data for a web request: nothing is sent, so the fields added to it are not kept.</summary>
 	public class WWWForm
 	{
-		public readonly Dictionary<string, byte[]> m_Data = new Dictionary<string, byte[]>();
-
 		public void AddBinaryData(string fieldName, byte[] contents, string fileName)
 		{
-			m_Data[fieldName] = contents;
 		}
 	}
 }

@@ -13,7 +13,6 @@ public class VehicleParent : MonoBehaviour
 	public bool m_BoostEventing;
 	public bool boostButton;
 
-	public float accelInput;
 	public float steerInput;
 	public float ebrakeInput;
 	public float pitchInput;
@@ -22,7 +21,6 @@ public class VehicleParent : MonoBehaviour
 
 	public void SetAccel(float f)
 	{
-		accelInput = f;
 	}
 
 	public void SetSteer(float f)
