@@ -24,7 +24,6 @@ public sealed class Game : IDisposable
 	{
 		Engine.Reset();
 		DefaultInfo.m_Language = Language.us;
-		GameAnalyticsSDK.GameAnalytics.m_Events.Clear();
 		typeof(Singleton<GooglePlayManager>).GetField("m_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		Facebook.Unity.FB.LogOut();
 		Facebook.Unity.FB.m_LoginFails = false;

@@ -1,5 +1,4 @@
-// Stand-in for the GameAnalytics SDK (not the SDK's code): records each event in a list that anyone can read and logs it; nothing is sent.
-using System.Collections.Generic;
+// Stand-in for the GameAnalytics SDK (not the SDK's code): logs each event; nothing is sent.
 using UnityEngine;
 
 namespace GameAnalyticsSDK
@@ -11,11 +10,6 @@ namespace GameAnalyticsSDK
 
 	public static class GameAnalytics
 	{
-		/// <summary>
-		/// Every event so far, as "design:<id>" or "resource:<flow>:<currency>:<amount>:<itemType>:<itemId>".
-		/// </summary>
-		public static List<string> m_Events = new List<string>();
-
 		public static void NewDesignEvent(string eventName)
 		{
 			Record("design:" + eventName);
@@ -28,7 +22,6 @@ namespace GameAnalyticsSDK
 
 		static void Record(string gaEvent)
 		{
-			m_Events.Add(gaEvent);
 			Debug.Log("GameAnalytics " + gaEvent);
 		}
 	}
