@@ -20,6 +20,7 @@ public class BarrelControll : MonoBehaviour {
 	}
 
     public void Reset() {
+        StopCoroutine("DestroyObject");
         m_transform.gameObject.SetActive(true);
         m_Tag = false;
         m_TagUser = false;

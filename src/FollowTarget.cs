@@ -33,11 +33,11 @@ public class FollowTarget : MonoBehaviour
 			}
 			else if(m_FollowRight)
 			{
-				m_FollowObject.position = new Vector3(m_FollowTarget.position.x - m_FollowObject.position.x, m_FollowObject.position.y, m_FollowObject.position.z);
+				m_FollowObject.position = new Vector3(m_FollowTarget.position.x, m_FollowObject.position.y, m_FollowObject.position.z);
 			}
 			else if(m_FollowUp)
 			{
-				m_FollowObject.position = new Vector3(m_FollowObject.position.x, m_FollowTarget.position.y - m_FollowObject.position.y, m_FollowObject.position.z);
+				m_FollowObject.position = new Vector3(m_FollowObject.position.x, m_FollowTarget.position.y, m_FollowObject.position.z);
 			}
 		}
 	}

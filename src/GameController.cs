@@ -878,6 +878,8 @@ public class GameController : MonoBehaviour {
 									angle *= (-1);
 								}	else if( angle > 180) {
 									angle = 360 - angle; }
+								if(m_CarController.transform.up.y < 0)	{
+									angle = 180 - angle; }
 								
 								for(int i = m_ActionPointX.Count - 1;  i > -1 ; i--)
 								{									
@@ -1118,7 +1120,7 @@ public class GameController : MonoBehaviour {
 		}
 		else if(m_GameState == GAMESTATE.RESET)
 		{
-			if(SingletonMonoBehaviour<GameManager>.Instance.GameMode == GameManager.GameModeSelector.NOMAL_01)
+			if(SingletonMonoBehaviour<GameManager>.Instance.GameMode != GameManager.GameModeSelector.InfinityRace)
 			{
 				m_FolloAI.StartCoroutine("Reset");
 				m_GameState = GAMESTATE.PLAY;
@@ -1583,7 +1585,7 @@ public class GameController : MonoBehaviour {
 			{
 				float checkValue = (Random.value * 100);
 				
-				float currPercent = (percentGap * ((ratioCount / turnOnMaxCount) - 1)) + turnOnMinPercent;
+				float currPercent = (percentGap * ((float)ratioCount / (turnOnMaxCount - 1))) + turnOnMinPercent;
 				
 				if(checkValue < currPercent)
 				{

@@ -48,9 +48,8 @@ public class GameTester : MonoBehaviour {
 			ratio.m_Angle = 45.0f;
 			ratio.m_Ratio = 0.7f;
 			m_FlipRatioX.Add( ratio );
-
-			GameManager.Instance.FlipPointRatioX = m_FlipRatioX;
 		}
+		GameManager.Instance.FlipPointRatioX = m_FlipRatioX;
 		if( m_FlipRatioY == null || m_FlipRatioY.Count < 1 ) {
 			m_FlipRatioY = new List<ActionPoint>();
 			ActionPoint ratio = new ActionPoint();
@@ -67,9 +66,8 @@ public class GameTester : MonoBehaviour {
 			ratio.m_Angle = 45.0f;
 			ratio.m_Ratio = 0.7f;
 			m_FlipRatioY.Add( ratio );
-
-			GameManager.Instance.FlipPointRatioY = m_FlipRatioY;
 		}
+		GameManager.Instance.FlipPointRatioY = m_FlipRatioY;
 		if( m_FlipRatioZ == null || m_FlipRatioZ.Count < 1 ) {
 			m_FlipRatioZ = new List<ActionPoint>();
 			ActionPoint ratio = new ActionPoint();
@@ -86,9 +84,8 @@ public class GameTester : MonoBehaviour {
 			ratio.m_Angle = 45.0f;
 			ratio.m_Ratio = 0.7f;
 			m_FlipRatioZ.Add( ratio );
-
-			GameManager.Instance.FlipPointRatioZ = m_FlipRatioZ;
 		}
+		GameManager.Instance.FlipPointRatioZ = m_FlipRatioZ;
 	}
 
 	void Awake() {

@@ -143,7 +143,7 @@ public class TrajectoryMove : MonoBehaviour
 		
 		trajectoryData.m_Car = car;
 		
-		Vector3 cornOffset = new Vector3(m_MoveStartPoint.position.x - trajectoryData.m_Car.position.x, m_MoveStartPoint.position.y - trajectoryData.m_Car.position.y, m_MoveStartPoint.position.z - trajectoryData.m_Car.position.z);
+		Vector3 cornOffset = new Vector3(trajectoryData.m_Car.position.x - m_MoveStartPoint.position.x, trajectoryData.m_Car.position.y - m_MoveStartPoint.position.y, trajectoryData.m_Car.position.z - m_MoveStartPoint.position.z);
 		
 		trajectoryData.m_StartPos = m_MoveStartPoint.position + cornOffset;
 		trajectoryData.m_EndPos = m_MoveEndPoint.position + cornOffset;
@@ -152,7 +152,7 @@ public class TrajectoryMove : MonoBehaviour
 		trajectoryData.m_MoveObject.localPosition = Vector3.zero;
 
 		trajectoryData.m_StartTime = Time.time;
-		trajectoryData.m_EndPos = m_MoveEndPoint.position + offsetPosition;
+		trajectoryData.m_EndPos = m_MoveEndPoint.position + cornOffset;
 		
 		trajectoryData.m_Use = true;
 		trajectoryData.m_Run = true;

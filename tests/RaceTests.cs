@@ -100,6 +100,17 @@ public class RaceTests
 			Assert.Equal("True", game.Get("VehicleParent.boostButton"));
 			game.Run("seconds 0.6");
 			Assert.Equal("False", game.Get("VehicleParent.boostButton"));
+
+			// a follower keeps to the car's x (right) or y (up), frame after frame
+			game.Run("trigger CarEventReciever EventEnter FollowTarget.m_FollowRight=true", "set GameController.m_UserCar.position {\"x\":5,\"y\":3,\"z\":0}", "frames 2");
+			Assert.Equal("(5.0, 0.0, 0.0)", game.Get("FollowTarget.m_FollowObject.position"));
+			game.Run("trigger CarEventReciever EventEnter FollowTarget.m_FollowUp=true", "set GameController.m_UserCar.position {\"x\":0,\"y\":7,\"z\":0}", "frames 2");
+			Assert.Equal("(5.0, 7.0, 0.0)", game.Get("FollowTarget.m_FollowObject.position"));
+
+			// an emblem toggler of up to 3 groups turns on 3 at 5 %, 2 at 22.5 %, else its minimum of 1
+			game.Run("add TrackRace/G1 EmblemGroup", "add TrackRace/G2 EmblemGroup", "add TrackRace/G3 EmblemGroup",
+				"add TrackRace/Toggle EmblemToggler.m_TurnOnMaximumCount=3 EmblemToggler.m_EmblemGroups=[\"@G1\",\"@G2\",\"@G3\"]");
+			Assert.Contains("SpawnEmblem = 2", game.Run(Enumerable.Repeat("call GameController SpawnEmblem @Toggle", 100).ToArray()));
 		}
 	}
 
@@ -132,25 +143,36 @@ public class RaceTests
 			game.Run("seconds 10");
 			Assert.Equal("(0.0, 0.2, 39.8)", game.Get("GameController.m_UserCar.position"));
 			Assert.Equal("null", game.Get("TrajectoryMove.m_MoveTrajectory.0.m_Car"));
+
+			// a car beside the start point flies the same arc beside it
+			game.Run("set GameController.m_UserCar.position {\"x\":3,\"y\":1,\"z\":0}", "call TrajectoryMove TrajectoryStart @Car01(Clone)", "seconds 14");
+			Assert.Equal("(3.0, 1.2, 39.8)", game.Get("GameController.m_UserCar.position"));
 		}
 	}
 
+	// The test scene: the volume, the designer's flip ratios, and its race (TEST mode) back to play after a reset
 	[Fact]
-	public void GameTesterSetsTheVolume()
+	public void GameTesterSetsTheVolumeItsFlipRatiosAndResets()
 	{
 		using (Game game = new Game())
 		{
-			game.Run("load TrackRace", "frames 1", "add TrackRace/Tester GameTester.m_Volume=0.25");
+			game.Run("load TrackRace", "frames 1", "add TrackRace/Tester GameTester.m_Volume=0.25 GameTester.m_FlipRatioX=[{\"m_Angle\":20,\"m_Ratio\":2}]");
 			Assert.Equal("0.25", game.Get("AudioListener.volume"));
+			game.Run("call GameTester addActionPoint");
+			Assert.Equal("[{m_Angle=20, m_Ratio=2}]", game.Get("GameManager.FlipPointRatioX"));
+
+			game.Run("frames 1", "anim UI_StartAnim AnimEnd", "frames 2", "set GameManager.GameMode \"TEST\"", "click UI_ResetButton", "frames 2");
+			Assert.Equal("PLAY", game.Get("GameController.m_GameState"));
 		}
 	}
 
 	// 0.2 rad a frame: 30 frames of a windmill land 16 degrees off (ratio 1), 31 of a tornado face the way (1.5),
-	// 16 of a screw land upside down: nothing
+	// 16 of a screw or a windmill land upside down: nothing
 	[Theory]
 	[InlineData("Windmill", 30, "72")]
 	[InlineData("Tornado", 31, "111")]
 	[InlineData("Screw", 16, "0")]
+	[InlineData("Windmill", 16, "0")]
 	public void StuntScoresByLandingAnglePerAxis(string flip, int frames, string score)
 	{
 		using (Game game = new Game())
