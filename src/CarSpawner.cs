@@ -687,6 +687,8 @@ public class CarSpawner : MonoBehaviour
 		ret.m_CarTune.m_TuneEventReservation = currCarInfo.m_CarTune.m_TuneEventReservation;
 
 		ret.m_CarColor = currCarInfo.m_CarColor;
+		ret.m_CarPlayPoint = currCarInfo.m_CarPlayPoint;
+		ret.m_CarPlayPointLastGenTime = currCarInfo.m_CarPlayPointLastGenTime;
 
 		ret.m_CarPartsName.m_Wheel = currCarInfo.m_CarPartsName.m_Wheel;
 		ret.m_CarPartsName.m_Front = currCarInfo.m_CarPartsName.m_Front;

@@ -96,7 +96,7 @@ public class IntroController : MonoBehaviour
                         }
                         SingletonMonoBehaviour<GameManager>.Instance.UserInfo.m_LastLoginTime = SingletonMonoBehaviour<DataManager>.Instance.GetNowTime();
                         GameAnalyticsSDK.GameAnalytics.NewDesignEvent("LoginCount_" + SingletonMonoBehaviour<GameManager>.Instance.UserInfo.m_LastLoginTime.Day + "_" + SingletonMonoBehaviour<GameManager>.Instance.LoginCount.ToString());
-                        GameAnalyticsSDK.GameAnalytics.NewDesignEvent("TotalLoginCount_" + SingletonMonoBehaviour<GameManager>.Instance.LoginCount);
+                        GameAnalyticsSDK.GameAnalytics.NewDesignEvent("TotalLoginCount_" + SingletonMonoBehaviour<GameManager>.Instance.UserInfo.m_TotalLoginCount);
                         SingletonMonoBehaviour<DataManager>.Instance.Save("SaveData", "data");
                     }
                     else
@@ -104,7 +104,7 @@ public class IntroController : MonoBehaviour
                         SingletonMonoBehaviour<GameManager>.Instance.LoginCount = 1;
                         SingletonMonoBehaviour<GameManager>.Instance.UserInfo.m_LastLoginTime = SingletonMonoBehaviour<DataManager>.Instance.GetNowTime();
                         GameAnalyticsSDK.GameAnalytics.NewDesignEvent("LoginCount_" + SingletonMonoBehaviour<GameManager>.Instance.UserInfo.m_LastLoginTime.Day + "_" + SingletonMonoBehaviour<GameManager>.Instance.LoginCount.ToString());
-                        GameAnalyticsSDK.GameAnalytics.NewDesignEvent("TotalLoginCount_" + SingletonMonoBehaviour<GameManager>.Instance.LoginCount);
+                        GameAnalyticsSDK.GameAnalytics.NewDesignEvent("TotalLoginCount_" + SingletonMonoBehaviour<GameManager>.Instance.UserInfo.m_TotalLoginCount);
                         SingletonMonoBehaviour<DataManager>.Instance.Save("SaveData", "data");
                     }
 
@@ -113,6 +113,7 @@ public class IntroController : MonoBehaviour
                         Singleton<GooglePlayManager>.Instance.GetLeaderBoardScore();
                     }
 
+                    m_CanTouch = false;
                     m_TouchLabel.gameObject.SetActive(false);
                     m_SceneLoad = true;
                     StartCoroutine("LoadScene", "Lobby");
@@ -135,7 +136,7 @@ public class IntroController : MonoBehaviour
                     }
                     SingletonMonoBehaviour<GameManager>.Instance.UserInfo.m_LastLoginTime = SingletonMonoBehaviour<DataManager>.Instance.GetNowTime();
                     GameAnalyticsSDK.GameAnalytics.NewDesignEvent("LoginCount_" + SingletonMonoBehaviour<GameManager>.Instance.UserInfo.m_LastLoginTime.Day + "_" + SingletonMonoBehaviour<GameManager>.Instance.LoginCount.ToString());
-                    GameAnalyticsSDK.GameAnalytics.NewDesignEvent("TotalLoginCount_" + SingletonMonoBehaviour<GameManager>.Instance.LoginCount);
+                    GameAnalyticsSDK.GameAnalytics.NewDesignEvent("TotalLoginCount_" + SingletonMonoBehaviour<GameManager>.Instance.UserInfo.m_TotalLoginCount);
                     SingletonMonoBehaviour<DataManager>.Instance.Save("SaveData", "data");
                 }
                 else
@@ -143,10 +144,11 @@ public class IntroController : MonoBehaviour
                     SingletonMonoBehaviour<GameManager>.Instance.LoginCount = 1;
                     SingletonMonoBehaviour<GameManager>.Instance.UserInfo.m_LastLoginTime = SingletonMonoBehaviour<DataManager>.Instance.GetNowTime();
                     GameAnalyticsSDK.GameAnalytics.NewDesignEvent("LoginCount_" + SingletonMonoBehaviour<GameManager>.Instance.UserInfo.m_LastLoginTime.Day + "_" + SingletonMonoBehaviour<GameManager>.Instance.LoginCount.ToString());
-                    GameAnalyticsSDK.GameAnalytics.NewDesignEvent("TotalLoginCount_" + SingletonMonoBehaviour<GameManager>.Instance.LoginCount);
+                    GameAnalyticsSDK.GameAnalytics.NewDesignEvent("TotalLoginCount_" + SingletonMonoBehaviour<GameManager>.Instance.UserInfo.m_TotalLoginCount);
                     SingletonMonoBehaviour<DataManager>.Instance.Save("SaveData", "data");
                 }
 
+                m_CanTouch = false;
                 m_TouchLabel.gameObject.SetActive(false);
                 m_SceneLoad = true;
                 StartCoroutine("LoadScene", "Lobby");

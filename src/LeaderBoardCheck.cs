@@ -32,7 +32,7 @@ public class LeaderBoardCheck : SingletonMonoBehaviour<LeaderBoardCheck>
         //最後に見たのが今日だった場合、プレイヤーに表示する用のテキストが空なら、毎回チェック
         else if (PlayerPrefs.GetString("LeaderBoard") == string.Empty)
         {
-            OnCheck();
+            OnLBCheck();
         }
         else
         {

@@ -91,13 +91,13 @@ public class LobbyCarSelection : MonoBehaviour
             float distanceIn = Vector3.Distance(m_CenterPosTr.position, m_MoveInObject.position);
             if (distanceIn > 0.15f)
             {
-                m_MoveInObject.position = Vector3.Lerp(m_MoveInObject.position, m_CenterPosTr.position - m_MoveInObject.position, m_MoveSpeed * Time.fixedDeltaTime);
+                m_MoveInObject.position = Vector3.Lerp(m_MoveInObject.position, m_CenterPosTr.position, m_MoveSpeed * Time.fixedDeltaTime);
                 Transform moveOutTr = m_LeftPosTr;
                 if (m_DirectionRight)
                 {
                     moveOutTr = m_RightPosTr;
                 }
-                m_MoveOutObejct.position = Vector3.Lerp(m_MoveOutObejct.position, moveOutTr.position - m_MoveOutObejct.position, m_MoveSpeed * Time.fixedDeltaTime);
+                m_MoveOutObejct.position = Vector3.Lerp(m_MoveOutObejct.position, moveOutTr.position, m_MoveSpeed * Time.fixedDeltaTime);
             }
             else
             {

@@ -1767,7 +1767,7 @@ public class LobbyController : MonoBehaviour {
 	IEnumerator AbilityUpEvent(CarInfo car)
 	{
 		m_AbillityUp = true;
-		AbillityStatupUISet(car);
+		m_AbillityUp = AbillityStatupUISet(car);
 		while(true)
 		{
 			if(!m_AbillityUp)		break;

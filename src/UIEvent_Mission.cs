@@ -132,10 +132,10 @@ public class UIEvent_Mission : UIEvent
                                     string currTimeStr = string.Empty;
                                     if(currTime.TotalMinutes > 0)
                                     {
-                                         currTimeStr = string.Format(TableManager.Instance.GetStringTBValue("Time_Mission_Mark_Hour_Minute", DefaultInfo.m_Language), remailTime.Hours.ToString("00"), remailTime.Minutes.ToString("00"));
-                                        if (remailTime.TotalMinutes < 60)
-                                            currTimeStr = string.Format(TableManager.Instance.GetStringTBValue("Time_Mission_Mark_Minute", DefaultInfo.m_Language), remailTime.Minutes.ToString("00"));
-                                        if (remailTime.TotalSeconds < 1)
+                                         currTimeStr = string.Format(TableManager.Instance.GetStringTBValue("Time_Mission_Mark_Hour_Minute", DefaultInfo.m_Language), currTime.Hours.ToString("00"), currTime.Minutes.ToString("00"));
+                                        if (currTime.TotalMinutes < 60)
+                                            currTimeStr = string.Format(TableManager.Instance.GetStringTBValue("Time_Mission_Mark_Minute", DefaultInfo.m_Language), currTime.Minutes.ToString("00"));
+                                        if (currTime.TotalSeconds < 1)
                                             currTimeStr = TableManager.Instance.GetStringTBValue("Time_Mission_Complete", DefaultInfo.m_Language);
                                     }
                                     uiMission.m_UILabelRemainTime.text = currTimeStr;

@@ -512,6 +512,8 @@ public class UIEvent_Tune : UIEvent
             pt.m_TuneExp = CarTunning.TuneLvEXP;
             pt.m_PayGold = Mathf.FloorToInt(CarTunning.Price * Level.CarTuneGoldRatio);
             pt.m_SpawnTime = TimeSpan.FromSeconds(CarTunning.TuneTime * Level.CarTuneTimeRatio);
+            if (SingletonMonoBehaviour<GameManager>.Instance.UserCar.m_CarColor == CarTunning.List)
+                GetPartsTimeSpan("body_color", true);
         }
         if (CarTunning.Type.Equals("front"))
         {
@@ -527,6 +529,8 @@ public class UIEvent_Tune : UIEvent
             pt.m_TuneExp = CarTunning.TuneLvEXP;
             pt.m_PayGold = Mathf.FloorToInt(CarTunning.Price * Level.CarTuneGoldRatio);
             pt.m_SpawnTime = TimeSpan.FromSeconds(CarTunning.TuneTime * Level.CarTuneTimeRatio);
+            if (SingletonMonoBehaviour<GameManager>.Instance.UserCar.m_CarPartsName.m_Front == CarTunning.List)
+                GetPartsTimeSpan("front", true);
         }
         if (CarTunning.Type.Equals("side"))
         {
@@ -542,6 +546,8 @@ public class UIEvent_Tune : UIEvent
             pt.m_TuneExp = CarTunning.TuneLvEXP;
             pt.m_PayGold = Mathf.FloorToInt(CarTunning.Price * Level.CarTuneGoldRatio);
             pt.m_SpawnTime = TimeSpan.FromSeconds(CarTunning.TuneTime * Level.CarTuneTimeRatio);
+            if (SingletonMonoBehaviour<GameManager>.Instance.UserCar.m_CarPartsName.m_Side == CarTunning.List)
+                GetPartsTimeSpan("side", true);
         }
         if (CarTunning.Type.Equals("back"))
         {
@@ -557,6 +563,8 @@ public class UIEvent_Tune : UIEvent
             pt.m_TuneExp = CarTunning.TuneLvEXP;
             pt.m_PayGold = Mathf.FloorToInt(CarTunning.Price * Level.CarTuneGoldRatio);
             pt.m_SpawnTime = TimeSpan.FromSeconds(CarTunning.TuneTime * Level.CarTuneTimeRatio);
+            if (SingletonMonoBehaviour<GameManager>.Instance.UserCar.m_CarPartsName.m_Rear == CarTunning.List)
+                GetPartsTimeSpan("back", true);
         }
         if (CarTunning.Type.Equals("top"))
         {
@@ -572,6 +580,8 @@ public class UIEvent_Tune : UIEvent
             pt.m_TuneExp = CarTunning.TuneLvEXP;
             pt.m_PayGold = Mathf.FloorToInt(CarTunning.Price * Level.CarTuneGoldRatio);
             pt.m_SpawnTime = TimeSpan.FromSeconds(CarTunning.TuneTime * Level.CarTuneTimeRatio);
+            if (SingletonMonoBehaviour<GameManager>.Instance.UserCar.m_CarPartsName.m_Top == CarTunning.List)
+                GetPartsTimeSpan("top", true);
         }
         if (CarTunning.Type.Equals("nameboard"))
         {
@@ -587,6 +597,8 @@ public class UIEvent_Tune : UIEvent
             pt.m_TuneExp = CarTunning.TuneLvEXP;
             pt.m_PayGold = Mathf.FloorToInt(CarTunning.Price * Level.CarTuneGoldRatio);
             pt.m_SpawnTime = TimeSpan.FromSeconds(CarTunning.TuneTime * Level.CarTuneTimeRatio);
+            if (SingletonMonoBehaviour<GameManager>.Instance.UserCar.m_CarPartsName.m_NameBoard == CarTunning.List)
+                GetPartsTimeSpan("nameboard", true);
         }
         if (CarTunning.Type.Equals("namecolor"))
         {
@@ -602,6 +614,8 @@ public class UIEvent_Tune : UIEvent
             pt.m_TuneExp = CarTunning.TuneLvEXP;
             pt.m_PayGold = Mathf.FloorToInt(CarTunning.Price * Level.CarTuneGoldRatio);
             pt.m_SpawnTime = TimeSpan.FromSeconds(CarTunning.TuneTime * Level.CarTuneTimeRatio);
+            if (SingletonMonoBehaviour<GameManager>.Instance.UserCar.m_CarPartsName.m_NameBoardColor == CarTunning.List)
+                GetPartsTimeSpan("namecolor", true);
         }
         if (CarTunning.Type.Equals("wheel"))
         {
@@ -617,6 +631,8 @@ public class UIEvent_Tune : UIEvent
             pt.m_TuneExp = CarTunning.TuneLvEXP;
             pt.m_PayGold = Mathf.FloorToInt(CarTunning.Price * Level.CarTuneGoldRatio);
             pt.m_SpawnTime = TimeSpan.FromSeconds(CarTunning.TuneTime * Level.CarTuneTimeRatio);
+            if (SingletonMonoBehaviour<GameManager>.Instance.UserCar.m_CarPartsName.m_Wheel == CarTunning.List)
+                GetPartsTimeSpan("wheel", true);
         }
         if (CarTunning.Type.Equals("pattern"))
         {
@@ -632,6 +648,8 @@ public class UIEvent_Tune : UIEvent
             pt.m_TuneExp = CarTunning.TuneLvEXP;
             pt.m_PayGold = Mathf.FloorToInt(CarTunning.Price * Level.CarTuneGoldRatio);
             pt.m_SpawnTime = TimeSpan.FromSeconds(CarTunning.TuneTime * Level.CarTuneTimeRatio);
+            if (SingletonMonoBehaviour<GameManager>.Instance.UserCar.m_CarPartsName.m_Pattern == CarTunning.List)
+                GetPartsTimeSpan("pattern", true);
         }
         m_RemainingTime = TimeSpan.Zero;
         m_PayGold = 0;

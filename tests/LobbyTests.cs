@@ -59,7 +59,10 @@ public class LobbyTests
 			game.EnterLobby();
 			BuyCar2(game);
 			Assert.Equal("False", game.Get("LobbyController.m_SelectCarRightButton.gameObject.activeSelf"));
-			game.Run("call LobbyController OnSelectCar @UI_SelectButton_Left", "seconds 2");
+			// the car comes in to the center, wherever that stands
+			game.Run("set LobbyCarSelection.m_CenterPosTr.position {\"x\":4,\"y\":0,\"z\":0}", "call LobbyController OnSelectCar @UI_SelectButton_Left", "seconds 2");
+			Assert.Equal("False", game.Get("LobbyCarSelection.m_Moving"));
+			Assert.Equal("(3.9, 0.0, 0.0)", game.Get("LobbyCarSelection.m_FirstObject.position"));
 			Assert.Equal("1", game.Get("LobbyController.m_CurrCarNum.text"));
 			Assert.Equal("False", game.Get("LobbyController.m_SelectCarLeftButton.gameObject.activeSelf"));
 			Assert.Equal("True", game.Get("LobbyController.m_SelectCarRightButton.gameObject.activeSelf"));
@@ -138,6 +141,18 @@ public class LobbyTests
 			game.Start();
 			Assert.Equal("03", game.Get("GameManager.UserCarList.0.m_CarPartsName.m_Front"));
 			Assert.Equal("11", game.Get("GameManager.UserCarList.0.m_CarStat.m_FrontFrictionSpeed"));
+
+			// after a race took the car's play points, a tune keeps them; with every stat at its maximum its level up
+			// opens no pop-up and frees the lobby
+			game.EnterLobby();
+			game.Run("call LobbyController LoadGameStage", "seconds 5", "load Lobby", "frames 5", "set GameManager.UserCar.m_TuneLevelExp 95",
+				"set GameManager.UserCar.m_CarStat {\"m_FrontFrictionSpeed\":15,\"m_SideFrictionSpeed\":15,\"m_RestoreHorizontalSpeed\":15,\"m_StuntScore\":15,\"m_EmblemScore\":15}",
+				"call LobbyController OpenCarTune", "frames 2", "call UIEvent_Tune OnSelect TuneCar_Side", "call UIEvent_Tune SelectItem @Car01_Side_02",
+				"call UIEvent_Tune TuningCar", "frames 3", "call LobbyController OnTuneCompleteByforce", "call UI_Message OnOK", "frames 100");
+			Assert.Equal("3", game.Get("LobbyController.m_UILabelTuneLevel.text"));
+			Assert.Equal("False", game.Get("LobbyController.m_UILvUpEventCarTuneObejct.activeSelf"));
+			Assert.Equal("True", game.Get("LobbyController.m_RaceStartButton.isEnabled"));
+			Assert.Equal("1", game.Get("LobbyController.m_CarPlayPoint.text"));
 		}
 	}
 
