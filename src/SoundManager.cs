@@ -281,7 +281,9 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 
 	public void StopBGM()
 	{
-		m_BGM.Stop();
+		if (m_BGM != null) {
+			m_BGM.Stop();
+		}
 	}
 
 	public bool EnableSoundBGM

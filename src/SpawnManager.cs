@@ -107,9 +107,9 @@ public class SpawnManager : SingletonMonoBehaviour<SpawnManager>
 		} else {
 			int sameCount = 0;
 			List<SpawnInfo> infoList = spawnPool.m_SpanwInfoList;
-			if (infoList != null && infoList.Count > 0) {
+			if (infoList != null) {
 				for (int i = 0; i < infoList.Count; ++i) {
-					if (infoList[i].m_PrefabName.Equals(fileName) && infoList[i].m_Directory.Equals(directory)) {
+					if (infoList[i].m_PrefabName.Equals(fileName) && infoList[i].m_Directory.Equals(directory.Equals(string.Empty) ? directory : directory + "/")) {
 						sameCount++;
 					}
 				}
@@ -178,7 +178,7 @@ public class SpawnManager : SingletonMonoBehaviour<SpawnManager>
 			if (infoList != null && infoList.Count > 0) {
 				SpawnInfo info = null;
 				for (int i = 0; i < infoList.Count; ++i) {
-					if (infoList[i].m_PrefabName.Equals(fileName) && !infoList[i].m_UsePrefab) {
+					if (infoList[i].m_PrefabName.Equals(fileName) && infoList[i].m_Directory.Equals(directory.Equals(string.Empty) ? directory : directory + "/") && !infoList[i].m_UsePrefab) {
 						info = infoList[i];
 						break;
 					}
@@ -197,7 +197,9 @@ public class SpawnManager : SingletonMonoBehaviour<SpawnManager>
 					info.m_PrefabName = fileName;
 					info.m_Directory = directory;
 					spawnPool.m_SpanwInfoList.Add(info);
-					m_SpawnPools.Add(spawnPool);
+					if (!m_SpawnPools.Contains(spawnPool)) {
+						m_SpawnPools.Add(spawnPool);
+					}
 					spawnInfo = info;
 				} else {
 					// Setting parent
@@ -219,7 +221,9 @@ public class SpawnManager : SingletonMonoBehaviour<SpawnManager>
 				info.m_PrefabName = fileName;
 				info.m_Directory = directory;
 				spawnPool.m_SpanwInfoList.Add(info);
-				m_SpawnPools.Add(spawnPool);
+				if (!m_SpawnPools.Contains(spawnPool)) {
+					m_SpawnPools.Add(spawnPool);
+				}
 				spawnInfo = info;
 			}
 		}
@@ -286,7 +290,7 @@ public class SpawnManager : SingletonMonoBehaviour<SpawnManager>
 					}
 				}
 	
-				for (int j = 0; j < infoList.Count; ++j) {
+				for (int j = infoList.Count - 1; j >= 0; --j) {
 					if (infoList[j].m_Prefab == null) {
 						infoList.Remove(infoList[j]);
 					}
@@ -373,7 +377,9 @@ public class SpawnManager : SingletonMonoBehaviour<SpawnManager>
 						GameObject gameObject = sameInfoList[i].m_Prefab.gameObject;
 
 						spawnPool.m_SpanwInfoList.Remove(sameInfoList[i]);
-						m_SpawnPools.Remove(spawnPool);
+						if (spawnPool.m_SpanwInfoList.Count == 0) {
+							m_SpawnPools.Remove(spawnPool);
+						}
 						Destroy(gameObject);
 					}
 				}

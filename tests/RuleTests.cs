@@ -1,4 +1,4 @@
-// The rules the lobby jobs rest on (and saving and the tables): tables, items, save, play points, levels, message boxes.
+// The rules the lobby jobs rest on (and saving and the tables): tables, items, save, play points, levels, message boxes, the object pool.
 using System;
 using System.Collections.Generic;
 using Xunit;
@@ -202,6 +202,21 @@ public class RuleTests
 			Assert.True(messages.IsOnMessagePop());
 			messages.OnClosePopMaxDepth();
 			Assert.False(messages.IsOnMessagePop());
+		}
+	}
+
+	// The object pool: Create makes only the instances a file lacks in its folder (the tune lists made the part at
+	// the start); Destroy trims a file down to its limit and the pool keeps what is left
+	[Fact]
+	public void SpawnPoolsCreateOnlyWhatTheyLackAndKeepWhatATrimLeaves()
+	{
+		using (Game game = new Game())
+		{
+			game.EnterLobby();
+			Assert.EndsWith("= []", game.Run("call SpawnManager Create 1 CarParts Car01_F_02 Car/CarBody/Car01"));
+			game.Run("call SpawnManager Create 3 Test Cube Prefab", "call SpawnManager Destroy Test @Cube(Clone) 1");
+			Assert.EndsWith("= []", game.Run("call SpawnManager Create 1 Test Cube Prefab"));
+			Assert.EndsWith("= [Cube(Clone)]", game.Run("call SpawnManager Create 2 Test Cube Prefab"));
 		}
 	}
 }
