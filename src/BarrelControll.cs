@@ -20,6 +20,9 @@ public class BarrelControll : MonoBehaviour {
 	}
 
     public void Reset() {
+        if (m_transform == null) {
+            return;
+        }
         StopCoroutine("DestroyObject");
         m_transform.gameObject.SetActive(true);
         m_Tag = false;

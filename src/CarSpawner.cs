@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 using System;
 using GlobalDefine;
 
@@ -195,10 +196,10 @@ public class CarSpawner : MonoBehaviour
 
 
 			string[] strColor = car.m_CarPartsName.m_NameBoardColor.Split('|');
-			float r = float.Parse(strColor[0]);
-			float g = float.Parse(strColor[1]);
-			float b = float.Parse(strColor[2]);
-			float a = float.Parse(strColor[3]);
+			float r = float.Parse(strColor[0], CultureInfo.InvariantCulture);
+			float g = float.Parse(strColor[1], CultureInfo.InvariantCulture);
+			float b = float.Parse(strColor[2], CultureInfo.InvariantCulture);
+			float a = float.Parse(strColor[3], CultureInfo.InvariantCulture);
 			Color nameLabelColor = new Color(r,g,b,a);
 
 			mat = txtMesh.GetComponent<MeshRenderer>().material;
@@ -231,10 +232,10 @@ public class CarSpawner : MonoBehaviour
 
 
 			string[] strColor = car.m_CarPartsName.m_NameBoardColor.Split('|');
-			float r = float.Parse(strColor[0]);
-			float g = float.Parse(strColor[1]);
-			float b = float.Parse(strColor[2]);
-			float a = float.Parse(strColor[3]);
+			float r = float.Parse(strColor[0], CultureInfo.InvariantCulture);
+			float g = float.Parse(strColor[1], CultureInfo.InvariantCulture);
+			float b = float.Parse(strColor[2], CultureInfo.InvariantCulture);
+			float a = float.Parse(strColor[3], CultureInfo.InvariantCulture);
 			Color nameLabelColor = new Color(r,g,b,a);
 
 			mat = txtMesh.GetComponent<MeshRenderer>().material;

@@ -131,9 +131,9 @@ public class EmblemGroup : MonoBehaviour
 				{
 					for(int i = 0; i < m_Emblems.Count; i++)
 					{
-						m_Emblems[i].transform.position += m_Emblems[i].transform.up * 5.0f;
+						Vector3 rayStart = m_Emblems[i].transform.position + m_Emblems[i].transform.up * 5.0f;
 						
-						Ray ray = new Ray(m_Emblems[i].transform.position, -m_Emblems[i].transform.up);
+						Ray ray = new Ray(rayStart, -m_Emblems[i].transform.up);
 						RaycastHit hit = new RaycastHit();
 						int layermask = 1 << LayerMask.NameToLayer("Terrain") | 1 << LayerMask.NameToLayer("Barrier");
 						
@@ -168,9 +168,9 @@ public class EmblemGroup : MonoBehaviour
 				{
 					for(int i = 0; i < m_Barrels.Count; i++)
 					{
-						m_Barrels[i].transform.position += m_Barrels[i].transform.up * 5.0f;
+						Vector3 rayStart = m_Barrels[i].transform.position + m_Barrels[i].transform.up * 5.0f;
 						
-						Ray ray = new Ray(m_Barrels[i].transform.position, -m_Barrels[i].transform.up);
+						Ray ray = new Ray(rayStart, -m_Barrels[i].transform.up);
 						RaycastHit hit = new RaycastHit();
 						int layermask = 1 << LayerMask.NameToLayer("Terrain") | 1 << LayerMask.NameToLayer("Barrier");
 						

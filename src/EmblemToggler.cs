@@ -66,7 +66,7 @@ public class EmblemToggler : MonoBehaviour
 			{
 				if (dummyCounter - 1 >= i)
 				{
-					int randomValue = Random.Range(0, dummyCounter - 1);
+					int randomValue = Random.Range(0, dummyCounter);
 					randomList.Add(shuffle[randomValue]);
 					
 					if (randomValue != dummyCounter)

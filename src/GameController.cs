@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 using ICSharpCode.SharpZipLib;
 using UnityEngine.Advertisements;
@@ -191,14 +192,14 @@ public class GameController : MonoBehaviour {
 	private void GetTableData()
 	{
 		// Time
-		SingletonMonoBehaviour<TimeManager>.Instance.MainTime = float.Parse(SingletonMonoBehaviour<TableManager>.Instance.GetGameDefaultSet("Game_Time_Default"));
+		SingletonMonoBehaviour<TimeManager>.Instance.MainTime = float.Parse(SingletonMonoBehaviour<TableManager>.Instance.GetGameDefaultSet("Game_Time_Default"), CultureInfo.InvariantCulture);
 		
 		// Point Per Sec
-		SingletonMonoBehaviour<GameManager>.Instance.ActionPointPerSecond = float.Parse(SingletonMonoBehaviour<TableManager>.Instance.GetGameDefaultSet("Stunt_Score_PerSecond"));
+		SingletonMonoBehaviour<GameManager>.Instance.ActionPointPerSecond = float.Parse(SingletonMonoBehaviour<TableManager>.Instance.GetGameDefaultSet("Stunt_Score_PerSecond"), CultureInfo.InvariantCulture);
 		
 		// Gold Combo Setting
-		SingletonMonoBehaviour<GameManager>.Instance.ComboTime = float.Parse(SingletonMonoBehaviour<TableManager>.Instance.GetGameDefaultSet("Gold_ComboTime"));
-		SingletonMonoBehaviour<GameManager>.Instance.ComboScore = float.Parse(SingletonMonoBehaviour<TableManager>.Instance.GetGameDefaultSet("Gold_ComboScore"));
+		SingletonMonoBehaviour<GameManager>.Instance.ComboTime = float.Parse(SingletonMonoBehaviour<TableManager>.Instance.GetGameDefaultSet("Gold_ComboTime"), CultureInfo.InvariantCulture);
+		SingletonMonoBehaviour<GameManager>.Instance.ComboScore = float.Parse(SingletonMonoBehaviour<TableManager>.Instance.GetGameDefaultSet("Gold_ComboScore"), CultureInfo.InvariantCulture);
 		
 		string[] axisSplit;
 		
@@ -212,9 +213,9 @@ public class GameController : MonoBehaviour {
 		
 		axisSplit = rotationCorrection.Split(axisSplitCh);
 		
-		SingletonMonoBehaviour<GameManager>.Instance.StuntRotationCorrection = new Vector3(float.Parse(axisSplit[0]),
-																						   float.Parse(axisSplit[1]),
-																						   float.Parse(axisSplit[2]));
+		SingletonMonoBehaviour<GameManager>.Instance.StuntRotationCorrection = new Vector3(float.Parse(axisSplit[0], CultureInfo.InvariantCulture),
+																						   float.Parse(axisSplit[1], CultureInfo.InvariantCulture),
+																						   float.Parse(axisSplit[2], CultureInfo.InvariantCulture));
 		
 		// X Ratio Setting
 		string flipRatioXTable = SingletonMonoBehaviour<TableManager>.Instance.GetGameDefaultSet("Stunt_Score_Ratio_PerAngleX");	
@@ -233,8 +234,8 @@ public class GameController : MonoBehaviour {
 		{
 			string[] splitPoint = flipRatioXAxisSplit[i].Split(axisSplitCh);
 			ActionPoint insertPoint = new ActionPoint();
-			insertPoint.m_Angle = float.Parse(splitPoint[0]);
-			insertPoint.m_Ratio = float.Parse(splitPoint[1]);
+			insertPoint.m_Angle = float.Parse(splitPoint[0], CultureInfo.InvariantCulture);
+			insertPoint.m_Ratio = float.Parse(splitPoint[1], CultureInfo.InvariantCulture);
 			SingletonMonoBehaviour<GameManager>.Instance.FlipPointRatioX.Add(insertPoint);
 		}
 		
@@ -255,8 +256,8 @@ public class GameController : MonoBehaviour {
 		{
 			string[] splitPoint = flipRatioYAxisSplit[i].Split(axisSplitCh);
 			ActionPoint insertPoint = new ActionPoint();
-			insertPoint.m_Angle = float.Parse(splitPoint[0]);
-			insertPoint.m_Ratio = float.Parse(splitPoint[1]);
+			insertPoint.m_Angle = float.Parse(splitPoint[0], CultureInfo.InvariantCulture);
+			insertPoint.m_Ratio = float.Parse(splitPoint[1], CultureInfo.InvariantCulture);
 			SingletonMonoBehaviour<GameManager>.Instance.FlipPointRatioY.Add(insertPoint);
 		}
 		
@@ -277,8 +278,8 @@ public class GameController : MonoBehaviour {
 		{
 			string[] splitPoint = flipRatioZAxisSplit[i].Split(axisSplitCh);
 			ActionPoint insertPoint = new ActionPoint();
-			insertPoint.m_Angle = float.Parse(splitPoint[0]);
-			insertPoint.m_Ratio = float.Parse(splitPoint[1]);
+			insertPoint.m_Angle = float.Parse(splitPoint[0], CultureInfo.InvariantCulture);
+			insertPoint.m_Ratio = float.Parse(splitPoint[1], CultureInfo.InvariantCulture);
 			SingletonMonoBehaviour<GameManager>.Instance.FlipPointRatioZ.Add(insertPoint);
 		}
 	}
@@ -1439,7 +1440,7 @@ public class GameController : MonoBehaviour {
 						spinEvents.Add(spinEvent);
 					}
 				
-					m_CurrFlipEvent.m_FlipSelect = spinEvents[(int)(Random.value * spinEvents.Count)].m_FlipSelect;
+					m_CurrFlipEvent.m_FlipSelect = spinEvents[Random.Range(0, spinEvents.Count)].m_FlipSelect;
 				}
 			}
 		

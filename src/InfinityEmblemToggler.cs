@@ -57,7 +57,7 @@ public class InfinityEmblemToggler : MonoBehaviour
 	public void Init(bool playing)
 	{
 		bool turn = Random.value <= m_TurnOnPercent ? true : false;
-		int activeIndex = (int)(Random.value * m_EmblemGroupList.Count);
+		int activeIndex = Random.Range(0, m_EmblemGroupList.Count);
 		
 		if(turn)
 		{

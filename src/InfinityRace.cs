@@ -30,7 +30,7 @@ public class InfinityRace : GameController {
 
 		Transform spawnTr = m_TrackManager.transform.FindChild ("SpawnPoint");
 		Transform[] tmpTrs = spawnTr.GetComponentsInChildren<Transform> ();
-		Transform randamTr = tmpTrs [Random.Range (1, tmpTrs.Length-1)];
+		Transform randamTr = tmpTrs [Random.Range (1, tmpTrs.Length)];
 		if (randamTr == null) {
 			randamTr = tmpTrs [1];
 		}

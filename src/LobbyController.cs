@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System;
 using GameAnalyticsSDK;
 
@@ -1068,40 +1069,40 @@ public class LobbyController : MonoBehaviour {
 					string currColorDic = SingletonMonoBehaviour<TableManager>.Instance.GetColor(tbCarBodyColor.Front).Type;
 					char split = '|';
 					string[] tempArray = currColorDic.Split(split);
-					float r = float.Parse(tempArray[0]);
-					float g = float.Parse(tempArray[1]);
-					float b = float.Parse(tempArray[2]);
-					float a = float.Parse(tempArray[3]);
+					float r = float.Parse(tempArray[0], CultureInfo.InvariantCulture);
+					float g = float.Parse(tempArray[1], CultureInfo.InvariantCulture);
+					float b = float.Parse(tempArray[2], CultureInfo.InvariantCulture);
+					float a = float.Parse(tempArray[3], CultureInfo.InvariantCulture);
 					
 					Color frontColor = new Color(r, g, b, a);
 					prefab.GetComponent<UI_PartsItem>().m_FourColor[1].color = frontColor;
 					// SIDE
 					currColorDic = SingletonMonoBehaviour<TableManager>.Instance.GetColor(tbCarBodyColor.Side).Type;
 					tempArray = currColorDic.Split(split);
-					r = float.Parse(tempArray[0]);
-					g = float.Parse(tempArray[1]);
-					b = float.Parse(tempArray[2]);
-					a = float.Parse(tempArray[3]);
+					r = float.Parse(tempArray[0], CultureInfo.InvariantCulture);
+					g = float.Parse(tempArray[1], CultureInfo.InvariantCulture);
+					b = float.Parse(tempArray[2], CultureInfo.InvariantCulture);
+					a = float.Parse(tempArray[3], CultureInfo.InvariantCulture);
 					
 					Color sideColor = new Color(r, g, b, a);
 					prefab.GetComponent<UI_PartsItem>().m_FourColor[2].color = sideColor;
 					// BACK
 					currColorDic = SingletonMonoBehaviour<TableManager>.Instance.GetColor(tbCarBodyColor.Back).Type;
 					tempArray = currColorDic.Split(split);
-					r = float.Parse(tempArray[0]);
-					g = float.Parse(tempArray[1]);
-					b = float.Parse(tempArray[2]);
-					a = float.Parse(tempArray[3]);
+					r = float.Parse(tempArray[0], CultureInfo.InvariantCulture);
+					g = float.Parse(tempArray[1], CultureInfo.InvariantCulture);
+					b = float.Parse(tempArray[2], CultureInfo.InvariantCulture);
+					a = float.Parse(tempArray[3], CultureInfo.InvariantCulture);
 					
 					Color backColor = new Color(r, g, b, a);
 					prefab.GetComponent<UI_PartsItem>().m_FourColor[3].color = backColor;
 					// TOP
 					currColorDic = SingletonMonoBehaviour<TableManager>.Instance.GetColor(tbCarBodyColor.Top).Type;
 					tempArray = currColorDic.Split(split);
-					r = float.Parse(tempArray[0]);
-					g = float.Parse(tempArray[1]);
-					b = float.Parse(tempArray[2]);
-					a = float.Parse(tempArray[3]);
+					r = float.Parse(tempArray[0], CultureInfo.InvariantCulture);
+					g = float.Parse(tempArray[1], CultureInfo.InvariantCulture);
+					b = float.Parse(tempArray[2], CultureInfo.InvariantCulture);
+					a = float.Parse(tempArray[3], CultureInfo.InvariantCulture);
 					
 					Color topColor = new Color(r, g, b, a);
 					prefab.GetComponent<UI_PartsItem>().m_FourColor[0].color = topColor;
@@ -1177,10 +1178,10 @@ public class LobbyController : MonoBehaviour {
 					string val = m_CarTune_NameColor[i].List;
 					char split = '|';
 					string[] tempArray = val.Split(split);
-					float r = float.Parse(tempArray[0]);
-					float g = float.Parse(tempArray[1]);
-					float b = float.Parse(tempArray[2]);
-					float a = float.Parse(tempArray[3]);
+					float r = float.Parse(tempArray[0], CultureInfo.InvariantCulture);
+					float g = float.Parse(tempArray[1], CultureInfo.InvariantCulture);
+					float b = float.Parse(tempArray[2], CultureInfo.InvariantCulture);
+					float a = float.Parse(tempArray[3], CultureInfo.InvariantCulture);
 					
 					Color oneColor = new Color(r, g, b, a);
 					prefab.GetComponent<UI_PartsItem>().m_OneColor.color = oneColor;

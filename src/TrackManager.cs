@@ -275,7 +275,7 @@ public class TrackManager : MonoBehaviour {
                     for (int n = 0; n < m_TrackList.Count; n++) {
                         for (int k = 0; k < m_TrackList[n].m_WayPointCreater.m_WayPointList.Count; k++) {
                             if (m_UserCarWay.targetWaypoint == m_TrackList[n].m_WayPointCreater.m_WayPointList[k] && m_TrackList.Count > n + 1) {
-                                tBlock = m_TrackList[n];
+                                tBlock = m_TrackList[n+1];
                                 tBlock.RotateEmblem(true);
                                 break;
                             }

@@ -1,4 +1,5 @@
 // The game scenes (track race, track events, infinity race, trajectory jump, test scene) and the race rules they rest on, played through the host.
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -45,34 +46,44 @@ public class RaceTests
 	[Fact]
 	public void TrackRaceFromTheLobbyScoresAStuntAndSavesTheBestScoreAtTimeUp()
 	{
-		using (Game game = new Game())
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		try
 		{
-			game.EnterLobby();
-			game.Run("call LobbyController LoadGameStage", "seconds 5", "frames 2", "anim UI_StartAnim Playing", "frames 1");
-			Assert.Equal("False", game.Get("UI_Frame_Game.UI_Controll_LeftButton.activeSelf"));
-			game.Run("anim UI_StartAnim AnimEnd", "frames 2", "press UI_Controll_LeftButton true");
-			Assert.Equal("-0.25", game.Get("VehicleParent.steerInput"));
-			game.Run("press UI_Controll_LeftButton false");
+			// on a machine that writes decimals with a comma the race still reads the tables' dotted ratios
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			using (Game game = new Game())
+			{
+				game.EnterLobby();
+				game.Run("call LobbyController LoadGameStage", "seconds 5", "frames 2", "anim UI_StartAnim Playing", "frames 1");
+				Assert.Equal("False", game.Get("UI_Frame_Game.UI_Controll_LeftButton.activeSelf"));
+				game.Run("anim UI_StartAnim AnimEnd", "frames 2", "press UI_Controll_LeftButton true");
+				Assert.Equal("-0.25", game.Get("VehicleParent.steerInput"));
+				game.Run("press UI_Controll_LeftButton false");
 
-			// 31 frames of a screw (0.2 rad each) land 4.8 degrees off: 62 points x 1.5 x 1.2 (level 1, car stunt 10 x 0.02)
-			Assert.Equal("111", Stunt(game, 31));
+				// 31 frames of a screw (0.2 rad each) land 4.8 degrees off: 62 points x 1.5 x 1.2 (level 1, car stunt 10 x 0.02)
+				Assert.Equal("111", Stunt(game, 31));
 
-			game.Run("key Escape");
-			Assert.Contains("Paused. Leave the race?", game.Labels("m_MessageLabel"));
-			Assert.Equal("0.001", game.Get("Time.timeScale"));
-			game.Run("key Escape");
-			Assert.Equal("1", game.Get("Time.timeScale"));
+				game.Run("key Escape");
+				Assert.Contains("Paused. Leave the race?", game.Labels("m_MessageLabel"));
+				Assert.Equal("0.001", game.Get("Time.timeScale"));
+				game.Run("key Escape");
+				Assert.Equal("1", game.Get("Time.timeScale"));
 
-			game.Run("seconds 60");
-			Assert.Equal("0", game.Get("UI_Frame_Game.UI_TimeBar.fillAmount"));
-			Assert.Equal("True", game.Get("UI_Frame_Game.UI_EndAnim.gameObject.activeSelf"));
-			game.Run("anim UI_EndAnim AnimEnd", "frames 5");
-			Assert.Equal("Result", Engine.SceneName);
-			Assert.Equal(111, Singleton<GooglePlayManager>.Instance.m_LeaderBoardScore);
+				game.Run("seconds 60");
+				Assert.Equal("0", game.Get("UI_Frame_Game.UI_TimeBar.fillAmount"));
+				Assert.Equal("True", game.Get("UI_Frame_Game.UI_EndAnim.gameObject.activeSelf"));
+				game.Run("anim UI_EndAnim AnimEnd", "frames 5");
+				Assert.Equal("Result", Engine.SceneName);
+				Assert.Equal(111, Singleton<GooglePlayManager>.Instance.m_LeaderBoardScore);
 
-			game.Start();
-			game.EnterLobby();
-			Assert.Equal("111", game.Get("GameManager.BestSocre"));
+				game.Start();
+				game.EnterLobby();
+				Assert.Equal("111", game.Get("GameManager.BestSocre"));
+			}
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
 		}
 	}
 
