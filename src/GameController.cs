@@ -390,7 +390,7 @@ public class GameController : MonoBehaviour {
 						m_FlipButtonZ = m_UI_FrameGame.UI_Controll_FlipButtonZ.gameObject;
 					}
 					
-					m_ResetButton = m_UI_FrameGame.UI_ResetButton as GameObject;
+					m_ResetButton = m_UI_FrameGame.UI_ResetButton;
 					
 					if(m_ResetButton)
 					{
@@ -418,23 +418,23 @@ public class GameController : MonoBehaviour {
 						m_FlipButton = m_FlipButtonX;
 					}
 					
-					m_UIMyScoreLabel = m_UI_FrameGame.UI_ScoreLabel_Main as UILabel;
+					m_UIMyScoreLabel = m_UI_FrameGame.UI_ScoreLabel_Main;
 					
-					m_UIMyScoreGroup = m_UI_FrameGame.UI_Score_MainGroup as GameObject;
+					m_UIMyScoreGroup = m_UI_FrameGame.UI_Score_MainGroup;
 					
-					m_UIGoalScoreLabel = m_UI_FrameGame.UI_ScoreLabel_Complete as UILabel;
+					m_UIGoalScoreLabel = m_UI_FrameGame.UI_ScoreLabel_Complete;
 					
 					m_UIActionScoreLabels = m_UI_FrameGame.UI_ScoreLabel_Add.GetComponentsInChildren<UILabel>();
 					
 					m_UIActionScoreLabels2 = m_UI_FrameGame.UI_ScoreLabel_Add2.GetComponentsInChildren<UILabel>();
 					
-					m_UIActionScoreLabelGroup = m_UI_FrameGame.UI_Score_AddGroup as GameObject;
+					m_UIActionScoreLabelGroup = m_UI_FrameGame.UI_Score_AddGroup;
 					
-					m_UIActionScoreLabelGroup2 = m_UI_FrameGame.UI_Score_AddGroup2 as GameObject;
+					m_UIActionScoreLabelGroup2 = m_UI_FrameGame.UI_Score_AddGroup2;
 					
 					m_UIMultipleRatios = m_UI_FrameGame.UI_MultipleLabel.GetComponentsInChildren<UILabel>();
 					
-					m_UIMultipleRatioGroup = m_UI_FrameGame.UI_MultipleGroup as GameObject;
+					m_UIMultipleRatioGroup = m_UI_FrameGame.UI_MultipleGroup;
 					if(m_UIMultipleRatioGroup != null)
 					{
 						m_UIMultipleRatioGroup.SetActive(false);
@@ -442,7 +442,7 @@ public class GameController : MonoBehaviour {
 					
 					m_UIComboLabels = m_UI_FrameGame.UI_ComboLabel.GetComponentsInChildren<UILabel>();
 					
-					m_UIComboGroup = m_UI_FrameGame.UI_ComboGroup as GameObject;
+					m_UIComboGroup = m_UI_FrameGame.UI_ComboGroup;
 					if(m_UIComboGroup != null)
 					{
 						m_UIComboGroup.SetActive(false);
@@ -470,13 +470,13 @@ public class GameController : MonoBehaviour {
 					m_UIActionScoreLabelGroup.SetActive(false);
 					m_UIActionScoreLabelGroup2.SetActive(false);
 					
-					m_UIStartAnim = m_UI_FrameGame.UI_StartAnim as Animator;
+					m_UIStartAnim = m_UI_FrameGame.UI_StartAnim;
 					
-					m_UIEndAnim = m_UI_FrameGame.UI_EndAnim as Animator;
+					m_UIEndAnim = m_UI_FrameGame.UI_EndAnim;
 					
-					m_TimeGroup = m_UI_FrameGame.UI_TimeGroup as GameObject;
+					m_TimeGroup = m_UI_FrameGame.UI_TimeGroup;
 					
-					m_TimeBar = m_UI_FrameGame.UI_TimeBar as UISprite;
+					m_TimeBar = m_UI_FrameGame.UI_TimeBar;
 				}
 			}
 		}
@@ -519,7 +519,7 @@ public class GameController : MonoBehaviour {
 		{
 			m_CameraController.target = m_UserCar;
 		
-			m_CarController = m_UserCar.GetComponent<VehicleParent>() as VehicleParent;
+			m_CarController = m_UserCar.GetComponent<VehicleParent>();
 			
 			TBCar carTable = SingletonMonoBehaviour<TableManager>.Instance.GetCar(m_CarInfo.m_Idx);
 			
@@ -542,7 +542,7 @@ public class GameController : MonoBehaviour {
 			}
 			
 			
-			m_FlipController    = m_UserCar.GetComponent<FlipControl>() as FlipControl;
+			m_FlipController    = m_UserCar.GetComponent<FlipControl>();
 			
 			Vector3 rotationCorrection = SingletonMonoBehaviour<GameManager>.Instance.StuntRotationCorrection;
 			
@@ -562,7 +562,7 @@ public class GameController : MonoBehaviour {
 			m_FlipController.rotationCorrection = rotationCorrection;
 			SingletonMonoBehaviour<GameManager>.Instance.StuntRotationCorrection = rotationCorrection;
 			
-			m_CarEventReciever = m_UserCar.GetComponent<CarEventReciever>() as CarEventReciever;
+			m_CarEventReciever = m_UserCar.GetComponent<CarEventReciever>();
 			
 			if(m_CarEventReciever)
 			{
@@ -580,7 +580,7 @@ public class GameController : MonoBehaviour {
 				m_CarEventReciever.m_RotationCorrention = rotationCorrection;
 			}
 			
-			m_FolloAI = m_UserCar.GetComponent<FollowAI>() as FollowAI;
+			m_FolloAI = m_UserCar.GetComponent<FollowAI>();
 			
 			if(m_FolloAI)
 			{
