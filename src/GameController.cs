@@ -1624,11 +1624,9 @@ public class GameController : MonoBehaviour {
 			}
 		}
 		
-		int scoreStep = (int)(SingletonMonoBehaviour<GameManager>.Instance.MultipleRatio * (m_EmblemSocre) * SingletonMonoBehaviour<GameManager>.Instance.AddEmblemScoreRatioInLevel);
+		int emblemGetScore = (int)(SingletonMonoBehaviour<GameManager>.Instance.MultipleRatio * (m_EmblemSocre) * SingletonMonoBehaviour<GameManager>.Instance.AddEmblemScoreRatioInLevel);
 		
 		m_CurrComboScore += m_ComboScore * m_ComboCount * SingletonMonoBehaviour<GameManager>.Instance.AddEmblemScoreRatioInLevel;
-		
-		int emblemGetScore = scoreStep;
 		
 		StartCoroutine("ComboCheck");
 		
@@ -1636,9 +1634,9 @@ public class GameController : MonoBehaviour {
 		
 		m_MyScoreTarget = m_MyScoreTarget + emblemGetScore;
 		
-		int scoreStep2 = (int)(m_MyScoreTarget - m_MyScore);
+		int scoreStep = (int)(m_MyScoreTarget - m_MyScore);
 		
-		StartCoroutine("ScoreUp",scoreStep2);
+		StartCoroutine("ScoreUp",scoreStep);
 	}
 	
 	private IEnumerator ComboCheck()
