@@ -1808,11 +1808,11 @@ public class GameController : MonoBehaviour {
 					float percent = timePercent / 0.3f;
 					
 					// red time event
-					float temp = m_TimeColorTimeStemp + (2 - (percent*2));
+					float blinkSpeed = m_TimeColorTimeStemp + (2 - (percent*2));
 					
 					if(!m_TimeColorUp)
 					{
-						timeColor.g -= temp * Time.deltaTime;
+						timeColor.g -= blinkSpeed * Time.deltaTime;
 						
 						if(timeColor.g <= 0.1f)
 						{
@@ -1821,7 +1821,7 @@ public class GameController : MonoBehaviour {
 					}
 					else
 					{
-						timeColor.g += temp * Time.deltaTime;
+						timeColor.g += blinkSpeed * Time.deltaTime;
 						
 						if(timeColor.g >= 0.9f)
 						{
