@@ -1207,9 +1207,9 @@ public class GameController : MonoBehaviour {
 	
 	private IEnumerator ScoreUp(int scoreStep)
 	{
-		float timestep = scoreStep * Time.fixedDeltaTime;
+		float stepScore = scoreStep * Time.fixedDeltaTime;
 		
-		float score = m_MyScore + timestep;
+		float score = m_MyScore + stepScore;
 		
 		if((int)score > m_MyScoreTarget)
 		{
