@@ -678,56 +678,56 @@ public class UIEvent_Tune : UIEvent
             }
             m_LobbyControll.m_TuneBoxList.Clear();
         }
-        int seatCount = 0;
-        Transform seatMaker1 = m_LobbyControll.m_TuneGrid1.transform;
+        int tuneCount = 0;
+        Transform parentGrid = m_LobbyControll.m_TuneGrid1.transform;
         m_LobbyControll.m_TuneGrid1.gameObject.SetActive(true);
         m_LobbyControll.m_TuneGrid2.gameObject.SetActive(true);
         if (SingletonMonoBehaviour<GameManager>.Instance.UserCar.m_CarColor != m_TunningCar.m_CarColor)
         {
-            seatCount++;
-            seatMaker1 = m_LobbyControll.AddTuneCancelButton(seatMaker1, seatCount, "icon_car_symbol_collar", "Color", "BodyColor", false);
+            tuneCount++;
+            parentGrid = m_LobbyControll.AddTuneCancelButton(parentGrid, tuneCount, "icon_car_symbol_collar", "Color", "BodyColor", false);
         }
         if (SingletonMonoBehaviour<GameManager>.Instance.UserCar.m_CarPartsName.m_Front != m_TunningCar.m_CarPartsName.m_Front)
         {
-            seatCount++;
-            seatMaker1 = m_LobbyControll.AddTuneCancelButton(seatMaker1, seatCount, "icon_car_symbol", "Front", "Front", false);
+            tuneCount++;
+            parentGrid = m_LobbyControll.AddTuneCancelButton(parentGrid, tuneCount, "icon_car_symbol", "Front", "Front", false);
         }
         if (SingletonMonoBehaviour<GameManager>.Instance.UserCar.m_CarPartsName.m_Side != m_TunningCar.m_CarPartsName.m_Side)
         {
-            seatCount++;
-            seatMaker1 = m_LobbyControll.AddTuneCancelButton(seatMaker1, seatCount, "icon_car_symbol_S", "Side", "Side", false);
+            tuneCount++;
+            parentGrid = m_LobbyControll.AddTuneCancelButton(parentGrid, tuneCount, "icon_car_symbol_S", "Side", "Side", false);
         }
         if (SingletonMonoBehaviour<GameManager>.Instance.UserCar.m_CarPartsName.m_Rear != m_TunningCar.m_CarPartsName.m_Rear)
         {
-            seatCount++;
-            seatMaker1 = m_LobbyControll.AddTuneCancelButton(seatMaker1, seatCount, "icon_car_symbol_B", "Rear", "Rear", false);
+            tuneCount++;
+            parentGrid = m_LobbyControll.AddTuneCancelButton(parentGrid, tuneCount, "icon_car_symbol_B", "Rear", "Rear", false);
         }
         if (SingletonMonoBehaviour<GameManager>.Instance.UserCar.m_CarPartsName.m_Top != m_TunningCar.m_CarPartsName.m_Top)
         {
-            seatCount++;
-            seatMaker1 = m_LobbyControll.AddTuneCancelButton(seatMaker1, seatCount, "icon_car_symbol_T", "Top", "Top", false);
+            tuneCount++;
+            parentGrid = m_LobbyControll.AddTuneCancelButton(parentGrid, tuneCount, "icon_car_symbol_T", "Top", "Top", false);
         }
         if (SingletonMonoBehaviour<GameManager>.Instance.UserCar.m_CarPartsName.m_Wheel != m_TunningCar.m_CarPartsName.m_Wheel)
         {
-            seatCount++;
-            seatMaker1 = m_LobbyControll.AddTuneCancelButton(seatMaker1, seatCount, "icon_car_symbol_W", "Wheel", "Wheel", false);
+            tuneCount++;
+            parentGrid = m_LobbyControll.AddTuneCancelButton(parentGrid, tuneCount, "icon_car_symbol_W", "Wheel", "Wheel", false);
         }
         if (SingletonMonoBehaviour<GameManager>.Instance.UserCar.m_CarPartsName.m_NameBoard != m_TunningCar.m_CarPartsName.m_NameBoard)
         {
-            seatCount++;
-            seatMaker1 = m_LobbyControll.AddTuneCancelButton(seatMaker1, seatCount, "icon_car_symbol_n", "Board", "Board", false);
+            tuneCount++;
+            parentGrid = m_LobbyControll.AddTuneCancelButton(parentGrid, tuneCount, "icon_car_symbol_n", "Board", "Board", false);
         }
         if (SingletonMonoBehaviour<GameManager>.Instance.UserCar.m_CarPartsName.m_NameBoardColor != m_TunningCar.m_CarPartsName.m_NameBoardColor)
         {
-            seatCount++;
-            seatMaker1 = m_LobbyControll.AddTuneCancelButton(seatMaker1, seatCount, "icon_car_symbol_n", "Color", "NameColor", false);
+            tuneCount++;
+            parentGrid = m_LobbyControll.AddTuneCancelButton(parentGrid, tuneCount, "icon_car_symbol_n", "Color", "NameColor", false);
         }
         if (SingletonMonoBehaviour<GameManager>.Instance.UserCar.m_CarPartsName.m_Pattern != m_TunningCar.m_CarPartsName.m_Pattern)
         {
-            seatCount++;
-            seatMaker1 = m_LobbyControll.AddTuneCancelButton(seatMaker1, seatCount, "icon_car_symbol_n", "Pattern", "Pattern", false);
+            tuneCount++;
+            parentGrid = m_LobbyControll.AddTuneCancelButton(parentGrid, tuneCount, "icon_car_symbol_n", "Pattern", "Pattern", false);
         }
-        if (seatCount > 0)
+        if (tuneCount > 0)
         {
             m_TuneCancelMessage.gameObject.SetActive(true);
             m_BuyButton.isEnabled = true;
@@ -822,56 +822,56 @@ public class UIEvent_Tune : UIEvent
             }
             m_LobbyControll.m_TuneBoxList.Clear();
         }
-        int seatCount = 0;
-        Transform seatMaker1 = m_LobbyControll.m_TuneGrid1.transform;
+        int tuneCount = 0;
+        Transform parentGrid = m_LobbyControll.m_TuneGrid1.transform;
         m_LobbyControll.m_TuneGrid1.gameObject.SetActive(true);
         m_LobbyControll.m_TuneGrid2.gameObject.SetActive(true);
         if (SingletonMonoBehaviour<GameManager>.Instance.UserCar.m_CarColor != m_TunningCar.m_CarColor)
         {
-            seatCount++;
-            seatMaker1 = m_LobbyControll.AddTuneCancelButton(seatMaker1, seatCount, "icon_car_symbol_collar", "Color", "BodyColor", false);
+            tuneCount++;
+            parentGrid = m_LobbyControll.AddTuneCancelButton(parentGrid, tuneCount, "icon_car_symbol_collar", "Color", "BodyColor", false);
         }
         if (SingletonMonoBehaviour<GameManager>.Instance.UserCar.m_CarPartsName.m_Front != m_TunningCar.m_CarPartsName.m_Front)
         {
-            seatCount++;
-            seatMaker1 = m_LobbyControll.AddTuneCancelButton(seatMaker1, seatCount, "icon_car_symbol", "Front", "Front", false);
+            tuneCount++;
+            parentGrid = m_LobbyControll.AddTuneCancelButton(parentGrid, tuneCount, "icon_car_symbol", "Front", "Front", false);
         }
         if (SingletonMonoBehaviour<GameManager>.Instance.UserCar.m_CarPartsName.m_Side != m_TunningCar.m_CarPartsName.m_Side)
         {
-            seatCount++;
-            seatMaker1 = m_LobbyControll.AddTuneCancelButton(seatMaker1, seatCount, "icon_car_symbol_S", "Side", "Side", false);
+            tuneCount++;
+            parentGrid = m_LobbyControll.AddTuneCancelButton(parentGrid, tuneCount, "icon_car_symbol_S", "Side", "Side", false);
         }
         if (SingletonMonoBehaviour<GameManager>.Instance.UserCar.m_CarPartsName.m_Rear != m_TunningCar.m_CarPartsName.m_Rear)
         {
-            seatCount++;
-            seatMaker1 = m_LobbyControll.AddTuneCancelButton(seatMaker1, seatCount, "icon_car_symbol_B", "Rear", "Rear", false);
+            tuneCount++;
+            parentGrid = m_LobbyControll.AddTuneCancelButton(parentGrid, tuneCount, "icon_car_symbol_B", "Rear", "Rear", false);
         }
         if (SingletonMonoBehaviour<GameManager>.Instance.UserCar.m_CarPartsName.m_Top != m_TunningCar.m_CarPartsName.m_Top)
         {
-            seatCount++;
-            seatMaker1 = m_LobbyControll.AddTuneCancelButton(seatMaker1, seatCount, "icon_car_symbol_T", "Top", "Top", false);
+            tuneCount++;
+            parentGrid = m_LobbyControll.AddTuneCancelButton(parentGrid, tuneCount, "icon_car_symbol_T", "Top", "Top", false);
         }
         if (SingletonMonoBehaviour<GameManager>.Instance.UserCar.m_CarPartsName.m_Wheel != m_TunningCar.m_CarPartsName.m_Wheel)
         {
-            seatCount++;
-            seatMaker1 = m_LobbyControll.AddTuneCancelButton(seatMaker1, seatCount, "icon_car_symbol_W", "Wheel", "Wheel", false);
+            tuneCount++;
+            parentGrid = m_LobbyControll.AddTuneCancelButton(parentGrid, tuneCount, "icon_car_symbol_W", "Wheel", "Wheel", false);
         }
         if (SingletonMonoBehaviour<GameManager>.Instance.UserCar.m_CarPartsName.m_NameBoard != m_TunningCar.m_CarPartsName.m_NameBoard)
         {
-            seatCount++;
-            seatMaker1 = m_LobbyControll.AddTuneCancelButton(seatMaker1, seatCount, "icon_car_symbol_n", "Board", "Board", false);
+            tuneCount++;
+            parentGrid = m_LobbyControll.AddTuneCancelButton(parentGrid, tuneCount, "icon_car_symbol_n", "Board", "Board", false);
         }
         if (SingletonMonoBehaviour<GameManager>.Instance.UserCar.m_CarPartsName.m_NameBoardColor != m_TunningCar.m_CarPartsName.m_NameBoardColor)
         {
-            seatCount++;
-            seatMaker1 = m_LobbyControll.AddTuneCancelButton(seatMaker1, seatCount, "icon_car_symbol_n", "Color", "NameColor", false);
+            tuneCount++;
+            parentGrid = m_LobbyControll.AddTuneCancelButton(parentGrid, tuneCount, "icon_car_symbol_n", "Color", "NameColor", false);
         }
         if (SingletonMonoBehaviour<GameManager>.Instance.UserCar.m_CarPartsName.m_Pattern != m_TunningCar.m_CarPartsName.m_Pattern)
         {
-            seatCount++;
-            seatMaker1 = m_LobbyControll.AddTuneCancelButton(seatMaker1, seatCount, "icon_car_symbol_n", "Pattern", "Pattern", false);
+            tuneCount++;
+            parentGrid = m_LobbyControll.AddTuneCancelButton(parentGrid, tuneCount, "icon_car_symbol_n", "Pattern", "Pattern", false);
         }
-        if (seatCount > 0)
+        if (tuneCount > 0)
         {
             m_BuyButton.isEnabled = true;
         }
