@@ -184,8 +184,7 @@ public class UIEvent_Tune : UIEvent
     IEnumerator TryTune()
     {
         SingletonMonoBehaviour<GameManager>.Instance.UserCarList[m_LobbyControll.m_SelectCarNum].m_CarTune.m_TuneStartTime = SingletonMonoBehaviour<DataManager>.Instance.GetNowTime();
-        DateTime remain = SingletonMonoBehaviour<DataManager>.Instance.GetNowTime().Add(m_RemainingTime);
-        SingletonMonoBehaviour<GameManager>.Instance.UserCarList[m_LobbyControll.m_SelectCarNum].m_CarTune.m_TuneEndTime = remain;
+        SingletonMonoBehaviour<GameManager>.Instance.UserCarList[m_LobbyControll.m_SelectCarNum].m_CarTune.m_TuneEndTime = SingletonMonoBehaviour<DataManager>.Instance.GetNowTime().Add(m_RemainingTime);
         SingletonMonoBehaviour<GameManager>.Instance.UserCarList[m_LobbyControll.m_SelectCarNum].m_TuneLevel = m_TunningCar.m_TuneLevel;
         SingletonMonoBehaviour<GameManager>.Instance.UserCarList[m_LobbyControll.m_SelectCarNum].m_TuneLevelExp = m_TunningCar.m_TuneLevelExp;
         SingletonMonoBehaviour<GameManager>.Instance.UserCarList[m_LobbyControll.m_SelectCarNum].m_CarTune.m_TunePredictionExp = m_TunningCar.m_CarTune.m_TunePredictionExp;
