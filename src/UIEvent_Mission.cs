@@ -38,9 +38,9 @@ public class UIEvent_Mission : UIEvent
         {
             for(int i = 0; i< m_TimeMissionList.Count; i++)
             {
-                Transform Object = m_TimeMissionList[i].transform;
-                Object.parent = null;
-                SpawnManager.Instance.DeSpawn("UI", Object);
+                Transform missionLine = m_TimeMissionList[i].transform;
+                missionLine.parent = null;
+                SpawnManager.Instance.DeSpawn("UI", missionLine);
             }
         }
         m_TimeMissionList.Clear();
@@ -49,7 +49,7 @@ public class UIEvent_Mission : UIEvent
         {
             for (int i = 0; i < missionList.Count; i++)
             {
-                UI_TimeMission uiMission = ((Component)SpawnManager.Instance.Spawn("UI", "UI_TimeMisson_Line", "UI", m_UIGridMission.transform)).GetComponent<UI_TimeMission>();
+                UI_TimeMission uiMission = SpawnManager.Instance.Spawn("UI", "UI_TimeMisson_Line", "UI", m_UIGridMission.transform).GetComponent<UI_TimeMission>();
                 if (uiMission != null)
                 {
                     uiMission.m_ObjectStateStand.SetActive(true);
@@ -374,16 +374,15 @@ public class UIEvent_Mission : UIEvent
                 {
                     TBMission tbMission = TableManager.Instance.GetMission(idx);
                     //Gamemanager : 아이템 추가 코드
-                    bool isAdd = GameManager.Instance.AddItem(TableManager.Instance.GetItemForType(tbMission.RewardType), tbMission.RewardValue);
-                    if (isAdd)
+                    if (GameManager.Instance.AddItem(TableManager.Instance.GetItemForType(tbMission.RewardType), tbMission.RewardValue))
                     {
                         long carID = -1;
                         for (int j = 0; j < GameManager.Instance.UserTimeMissionList.Count; j++)
                         {
-                            TimeMission userTimeUserTimeMission = GameManager.Instance.UserTimeMissionList[j];
-                            if(uiMission.m_MissionIdx == userTimeUserTimeMission.m_MissionIdx)
+                            TimeMission userTimeMission = GameManager.Instance.UserTimeMissionList[j];
+                            if(uiMission.m_MissionIdx == userTimeMission.m_MissionIdx)
                             {
-                                carID = userTimeUserTimeMission.m_MissionCarID;
+                                carID = userTimeMission.m_MissionCarID;
                                 GameManager.Instance.UserTimeMissionList.Remove(GameManager.Instance.UserTimeMissionList[j]);
                             }
                         }
