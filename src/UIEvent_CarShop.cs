@@ -175,7 +175,7 @@ public class UIEvent_CarShop : UIEvent
             if (!m_CarSelection.GetMoving())
             {
                 TBItem tb = SingletonMonoBehaviour<TableManager>.Instance.GetItem(m_PriceType);
-                int itemValue = (int)SingletonMonoBehaviour<GameManager>.Instance.GetItemValue(tb);
+                int itemValue = SingletonMonoBehaviour<GameManager>.Instance.GetItemValue(tb);
                 if (m_Price <= itemValue)
                 {
                     if (!m_Close)
