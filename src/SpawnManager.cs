@@ -92,7 +92,7 @@ public class SpawnManager : SingletonMonoBehaviour<SpawnManager>
 
 			for (int i = 0; i < spawnCount; ++i) { 
 				SpawnInfo info = new SpawnInfo();
-				info.m_Prefab = (Instantiate(Resources.Load(directory + fileName) as GameObject) as GameObject).transform;
+				info.m_Prefab = Instantiate(Resources.Load(directory + fileName) as GameObject).transform;
 				if (parent != null) {
 					info.m_Prefab.parent = parent;
 				}
@@ -122,7 +122,7 @@ public class SpawnManager : SingletonMonoBehaviour<SpawnManager>
 						}
 						for (int i = 0; i < spawn; ++i) {
 							SpawnInfo info = new SpawnInfo();
-							info.m_Prefab = (Instantiate(Resources.Load(directory + fileName) as GameObject) as GameObject).transform;
+							info.m_Prefab = Instantiate(Resources.Load(directory + fileName) as GameObject).transform;
 							if (parent != null) {
 								info.m_Prefab.parent = parent;
 							}
@@ -163,7 +163,7 @@ public class SpawnManager : SingletonMonoBehaviour<SpawnManager>
 			if (!directory.Equals(string.Empty)) {
 				directory = directory + "/";
 			}
-			info.m_Prefab = (Instantiate(Resources.Load(directory + fileName) as GameObject) as GameObject).transform;
+			info.m_Prefab = Instantiate(Resources.Load(directory + fileName) as GameObject).transform;
 			if (parent != null) {
 				info.m_Prefab.parent = parent;
 			}
@@ -189,7 +189,7 @@ public class SpawnManager : SingletonMonoBehaviour<SpawnManager>
 					if (!directory.Equals(string.Empty)) {
 						directory = directory + "/";
 					}
-					info.m_Prefab = (Instantiate(Resources.Load(directory + fileName) as GameObject) as GameObject).transform;
+					info.m_Prefab = Instantiate(Resources.Load(directory + fileName) as GameObject).transform;
 					if (parent != null) {
 						info.m_Prefab.parent = parent;
 					}
@@ -213,7 +213,7 @@ public class SpawnManager : SingletonMonoBehaviour<SpawnManager>
 				if (!directory.Equals(string.Empty)) {
 					directory = directory + "/";
 				}
-				info.m_Prefab = (Instantiate(Resources.Load(directory + fileName) as GameObject) as GameObject).transform;
+				info.m_Prefab = Instantiate(Resources.Load(directory + fileName) as GameObject).transform;
 				if (parent != null) {
 					info.m_Prefab.parent = parent;
 				}
