@@ -144,18 +144,18 @@ public class CarEventReciever : MonoBehaviour
                             m_Rb.AddForce(m_AddForceList[i].transform.forward * m_AddForceList[i].m_ForceVelocity.z* Time.deltaTime,ForceMode.VelocityChange);
                     }
 
-                    Vector3 tempvec = m_Rb.velocity;
+                    Vector3 velocity = m_Rb.velocity;
 
                     if(m_AddForceList[i].m_RemoveForceX)
-                        tempvec.x = 0;
+                        velocity.x = 0;
 
                     if(m_AddForceList[i].m_RemoveForceY)
-                        tempvec.y= 0;
+                        velocity.y= 0;
 
                     if(m_AddForceList[i].m_RemoveForceZ)
-                        tempvec.z = 0;
+                        velocity.z = 0;
                     
-                    m_Rb.velocity = tempvec;
+                    m_Rb.velocity = velocity;
                 }
                 m_AddForceList.Clear();
             }
@@ -241,13 +241,13 @@ public class CarEventReciever : MonoBehaviour
         {            
             if (!m_UseAI)
             {
-                CameraEvent caremv = col.GetComponent<CameraEvent>();
-                if (caremv != null && caremv.enabled && caremv.m_UseCameraEvent)
+                CameraEvent cameraEvent = col.GetComponent<CameraEvent>();
+                if (cameraEvent != null && cameraEvent.enabled && cameraEvent.m_UseCameraEvent)
                 {
-                    m_CameraEvent = caremv;
+                    m_CameraEvent = cameraEvent;
                     if(m_CameraControl)
                     {
-                        if(caremv.m_CompulSionStealAngle)
+                        if(cameraEvent.m_CompulSionStealAngle)
                          {
                              m_CameraControl.m_StealAngleEventEnter = false;
                          }
@@ -329,11 +329,11 @@ public class CarEventReciever : MonoBehaviour
                 EmblemToggler emblemToggler = col.GetComponent<EmblemToggler>();
                 if (emblemToggler && emblemToggler.enabled && emblemToggler.m_SapwnLap != SingletonMonoBehaviour<GameManager>.Instance.CurrLap)
                 {
-                    int num= m_GameControll.SpawnEmblem(emblemToggler);
+                    int spawnEmblemCount= m_GameControll.SpawnEmblem(emblemToggler);
                     emblemToggler.m_SapwnLap = SingletonMonoBehaviour<GameManager>.Instance.CurrLap;
                     if(emblemToggler.m_ConnectMultipleScore && emblemToggler.m_ConnectMultipleTarget)
                     {
-                        if(num >0)
+                        if(spawnEmblemCount >0)
                         {
                             emblemToggler.m_ConnectMultipleTarget.m_UseMultiple = true;
                         }  
