@@ -128,16 +128,12 @@ public class CarSpawner : MonoBehaviour
 
 	Transform SpawnCar(CarInfo car,bool isLobby = true)
 	{
-		Transform ret = null;
-
 		string prefabName = car.m_PrefabName;
 		if(isLobby)
 		{
 			prefabName += "_Lobby";
 		}
-		ret = SingletonMonoBehaviour<SpawnManager>.Instance.Spawn("Car",prefabName,m_DirCarBody + "/" + car.m_CarType);
-
-		return ret;
+		return SingletonMonoBehaviour<SpawnManager>.Instance.Spawn("Car",prefabName,m_DirCarBody + "/" + car.m_CarType);
 	}
 
 	void SpawnWindow(CarInfo car)
