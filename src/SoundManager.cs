@@ -78,8 +78,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 				childObject.transform.parent = this.transform;
 				m_SoundList.Add(childObject);
 	
-				AudioSource source = childObject.AddComponent<AudioSource>();
-				m_Sound = source;
+				m_Sound = childObject.AddComponent<AudioSource>();
 			} else {
 				m_Sound = m_SoundList[0].GetComponent<AudioSource>();
 			}
@@ -115,8 +114,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 				childObject.transform.parent = this.transform;
 				m_SoundList.Add(childObject);
 
-				AudioSource source = childObject.AddComponent<AudioSource>();
-				m_Sound = source;
+				m_Sound = childObject.AddComponent<AudioSource>();
 			}
 
 			m_Sound.clip = clip;
