@@ -79,19 +79,19 @@ public class TrajectoryMove : MonoBehaviour
 						Vector2 dir = endPosition - startPosition;
 						dir.Normalize();
 						
-						Vector2 dir2 = new Vector2(v.x, v.z);
-						float posMagnitude = dir2.magnitude;
+						Vector2 horizontalVelocity = new Vector2(v.x, v.z);
+						float horizontalSpeed = horizontalVelocity.magnitude;
 						
-						Vector3 dummyPosition = m_MoveTrajectory[i].m_MoveObject.position;
+						Vector3 previousPosition = m_MoveTrajectory[i].m_MoveObject.position;
 						if(dist2D > 0.25f)
 						{
-							float posX = m_MoveTrajectory[i].m_MoveObject.position.x + dir.x * Time.deltaTime * posMagnitude * speed;
-							float posZ = m_MoveTrajectory[i].m_MoveObject.position.z + dir.y * Time.deltaTime * posMagnitude * speed;
+							float posX = m_MoveTrajectory[i].m_MoveObject.position.x + dir.x * Time.deltaTime * horizontalSpeed * speed;
+							float posZ = m_MoveTrajectory[i].m_MoveObject.position.z + dir.y * Time.deltaTime * horizontalSpeed * speed;
 							
 							m_MoveTrajectory[i].m_MoveObject.position = new Vector3(posX, m_MoveTrajectory[i].m_RootObject.position.y + posY, posZ);
 							m_MoveTrajectory[i].m_Car.position = m_MoveTrajectory[i].m_MoveObject.position;
 							
-							m_MoveTrajectory[i].m_MoveObject.rotation = Quaternion.LookRotation(m_MoveTrajectory[i].m_MoveObject.position - dummyPosition);
+							m_MoveTrajectory[i].m_MoveObject.rotation = Quaternion.LookRotation(m_MoveTrajectory[i].m_MoveObject.position - previousPosition);
 							m_MoveTrajectory[i].m_Car.rotation = m_MoveTrajectory[i].m_MoveObject.rotation;
 						}
 						else
@@ -108,8 +108,6 @@ public class TrajectoryMove : MonoBehaviour
 	
 	public void TrajectoryStart(Transform car)
 	{
-		Vector3 offsetPosition = new Vector3(0.0f, 0.0f, 0.0f);
-
 		Trajectory trajectoryData = null;
 		
 		bool newCreate = true;
@@ -143,16 +141,16 @@ public class TrajectoryMove : MonoBehaviour
 		
 		trajectoryData.m_Car = car;
 		
-		Vector3 cornOffset = new Vector3(trajectoryData.m_Car.position.x - m_MoveStartPoint.position.x, trajectoryData.m_Car.position.y - m_MoveStartPoint.position.y, trajectoryData.m_Car.position.z - m_MoveStartPoint.position.z);
+		Vector3 carOffset = new Vector3(trajectoryData.m_Car.position.x - m_MoveStartPoint.position.x, trajectoryData.m_Car.position.y - m_MoveStartPoint.position.y, trajectoryData.m_Car.position.z - m_MoveStartPoint.position.z);
 		
-		trajectoryData.m_StartPos = m_MoveStartPoint.position + cornOffset;
-		trajectoryData.m_EndPos = m_MoveEndPoint.position + cornOffset;
+		trajectoryData.m_StartPos = m_MoveStartPoint.position + carOffset;
+		trajectoryData.m_EndPos = m_MoveEndPoint.position + carOffset;
 		
 		trajectoryData.m_RootObject.position = trajectoryData.m_StartPos;
 		trajectoryData.m_MoveObject.localPosition = Vector3.zero;
 
 		trajectoryData.m_StartTime = Time.time;
-		trajectoryData.m_EndPos = m_MoveEndPoint.position + cornOffset;
+		trajectoryData.m_EndPos = m_MoveEndPoint.position + carOffset;
 		
 		trajectoryData.m_Use = true;
 		trajectoryData.m_Run = true;
