@@ -160,13 +160,11 @@ public class TrackManager : MonoBehaviour {
 
                 //순위에 따라 엠블럼을 비활성화/활성화 하는 작업을 거칩니다.
                 if (m_UserCarWay != null && m_UserCarWay.targetWaypoint != null) {
-                    TrackBlock tBlock2 = null;
                     for (int n = 0; n < m_TrackList.Count; n++) {
                         for (int k = 0; k < m_TrackList[n].m_WayPointCreater.m_WayPointList.Count; k++) {
                             if (m_UserCarWay.targetWaypoint == m_TrackList[n].m_WayPointCreater.m_WayPointList[k]) {
                                 if (m_TrackList.Count > n + 1) {
-                                    tBlock2 = m_TrackList[n+1];
-                                    tBlock2.RotateEmblem(true);
+                                    m_TrackList[n+1].RotateEmblem(true);
                                 }
                                 break;
                             }
@@ -216,8 +214,7 @@ public class TrackManager : MonoBehaviour {
 
         m_CurrentTrackName = trackName;
 
-        Transform trans =  SingletonMonoBehaviour<SpawnManager>.Instance.Spawn("Track", trackName, "Track", this.transform);
-        return trans;
+        return SingletonMonoBehaviour<SpawnManager>.Instance.Spawn("Track", trackName, "Track", this.transform);
     }
 
     //트랙을 생성합니다. 
@@ -268,15 +265,12 @@ public class TrackManager : MonoBehaviour {
 
                 m_TrackList.Add(TBlock);
 
-                TrackBlock tBlock = null;
-
                 //순위에 따라 엠블럼을 비활성화/활성화 하는 작업을 거칩니다.
                 if (m_UserCarWay != null && m_UserCarWay.targetWaypoint != null) {
                     for (int n = 0; n < m_TrackList.Count; n++) {
                         for (int k = 0; k < m_TrackList[n].m_WayPointCreater.m_WayPointList.Count; k++) {
                             if (m_UserCarWay.targetWaypoint == m_TrackList[n].m_WayPointCreater.m_WayPointList[k] && m_TrackList.Count > n + 1) {
-                                tBlock = m_TrackList[n+1];
-                                tBlock.RotateEmblem(true);
+                                m_TrackList[n+1].RotateEmblem(true);
                                 break;
                             }
                         }
