@@ -21,11 +21,11 @@ public class TrackRace : GameController {
 	public override void CheckLapCount (){
 		base.CheckLapCount ();
 			
-		List<VehicleWaypoint> tempList = m_WayPoint.m_LapCheckPointList;
-		if (tempList!=null && tempList.Count > 0) {
+		List<VehicleWaypoint> lapCheckPoints = m_WayPoint.m_LapCheckPointList;
+		if (lapCheckPoints!=null && lapCheckPoints.Count > 0) {
 			bool isLapChange = true;
-			for (int i = 0; i < tempList.Count; i++) {
-				if (tempList[i].m_Lap <= m_CurruntLap) {
+			for (int i = 0; i < lapCheckPoints.Count; i++) {
+				if (lapCheckPoints[i].m_Lap <= m_CurruntLap) {
 					isLapChange = false;
 					break;
 				}
@@ -33,8 +33,8 @@ public class TrackRace : GameController {
 			if (isLapChange) {
 				m_CurruntLap += 1;
 				SingletonMonoBehaviour<GameManager>.Instance.CurrLap = m_CurruntLap;
-				for (int i = 0; i < tempList.Count; i++) {
-					tempList [i].m_Lap = m_CurruntLap;
+				for (int i = 0; i < lapCheckPoints.Count; i++) {
+					lapCheckPoints [i].m_Lap = m_CurruntLap;
 				}
 			}
 		}
