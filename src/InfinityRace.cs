@@ -29,10 +29,10 @@ public class InfinityRace : GameController {
 		base.SpawnUserCar ();
 
 		Transform spawnTr = m_TrackManager.transform.FindChild ("SpawnPoint");
-		Transform[] tmpTrs = spawnTr.GetComponentsInChildren<Transform> ();
-		Transform randamTr = tmpTrs [Random.Range (1, tmpTrs.Length)];
+		Transform[] spawnPoints = spawnTr.GetComponentsInChildren<Transform> ();
+		Transform randamTr = spawnPoints [Random.Range (1, spawnPoints.Length)];
 		if (randamTr == null) {
-			randamTr = tmpTrs [1];
+			randamTr = spawnPoints [1];
 		}
 		if (randamTr) {
 			m_CarController.transform.position = randamTr.position;
