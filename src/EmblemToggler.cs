@@ -59,21 +59,21 @@ public class EmblemToggler : MonoBehaviour
 				shuffle.Add(i);
 			}
 			
-			int dummyCounter = shuffle.Count;
+			int remainingCount = shuffle.Count;
 			List<int> randomList = new List<int>();
 			
 			for (int i = shuffle.Count - 1; i > -1; i--)
 			{
-				if (dummyCounter - 1 >= i)
+				if (remainingCount - 1 >= i)
 				{
-					int randomValue = Random.Range(0, dummyCounter);
+					int randomValue = Random.Range(0, remainingCount);
 					randomList.Add(shuffle[randomValue]);
 					
-					if (randomValue != dummyCounter)
+					if (randomValue != remainingCount)
 					{
-						shuffle[randomValue] = shuffle[dummyCounter - 1];
+						shuffle[randomValue] = shuffle[remainingCount - 1];
 					}
-					dummyCounter--;
+					remainingCount--;
 				}
 			}
 			
