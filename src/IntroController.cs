@@ -84,9 +84,9 @@ public class IntroController : MonoBehaviour
                     SingletonMonoBehaviour<GameManager>.Instance.UserInfo.m_TotalLoginCount++;
                     if (SingletonMonoBehaviour<DataManager>.Instance.m_HaveData)
                     {
-                        DateTime dateTime = SingletonMonoBehaviour<DataManager>.Instance.GetNowTime();
-                        DateTime dateTime2 = SingletonMonoBehaviour<GameManager>.Instance.UserInfo.m_LastLoginTime;
-                        if (dateTime.Date != dateTime2.Date)
+                        DateTime now = SingletonMonoBehaviour<DataManager>.Instance.GetNowTime();
+                        DateTime lastLoginTime = SingletonMonoBehaviour<GameManager>.Instance.UserInfo.m_LastLoginTime;
+                        if (now.Date != lastLoginTime.Date)
                         {
                             SingletonMonoBehaviour<GameManager>.Instance.LoginCount = 1;
                         }
@@ -124,9 +124,9 @@ public class IntroController : MonoBehaviour
                 SingletonMonoBehaviour<GameManager>.Instance.UserInfo.m_TotalLoginCount++;
                 if (SingletonMonoBehaviour<DataManager>.Instance.m_HaveData)
                 {
-                    DateTime dateTime = SingletonMonoBehaviour<DataManager>.Instance.GetNowTime();
-                    DateTime dateTime2 = SingletonMonoBehaviour<GameManager>.Instance.UserInfo.m_LastLoginTime;
-                    if (dateTime.Date != dateTime2.Date)
+                    DateTime now = SingletonMonoBehaviour<DataManager>.Instance.GetNowTime();
+                    DateTime lastLoginTime = SingletonMonoBehaviour<GameManager>.Instance.UserInfo.m_LastLoginTime;
+                    if (now.Date != lastLoginTime.Date)
                     {
                         SingletonMonoBehaviour<GameManager>.Instance.LoginCount = 1;
                     }
