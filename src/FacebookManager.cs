@@ -132,9 +132,9 @@ public class FacebookManager : MonoBehaviour {
 
     void FriendCallBack (IGraphResult result) {
         IDictionary<string, object> dicData = result.ResultDictionary;
-        List<object> list = (List<object>)dicData["data"];
-        foreach (Dictionary<string, object> i in list) {
-            Debug.Log(i["name"].ToString() + " , " + i["id"].ToString());
+        List<object> friends = (List<object>)dicData["data"];
+        foreach (Dictionary<string, object> friend in friends) {
+            Debug.Log(friend["name"].ToString() + " , " + friend["id"].ToString());
         }
     }
 
