@@ -24,11 +24,11 @@ public class MessageManager : SingletonMonoBehaviour<MessageManager>
 
 	public UI_Message PopOn(string title, string text, List<EventDelegate> okDelegates = null, bool withCancel = false, List<EventDelegate> cancelDelegates = null)
 	{
-		GameObject obj = Instantiate(Resources.Load(m_MessagePrefab)) as GameObject;
-		obj.transform.parent = m_MessageParentTr;
-		obj.transform.localPosition = Vector3.zero;
-		obj.transform.localScale = Vector3.one;
-		obj.SetActive(true);
+		GameObject box = Instantiate(Resources.Load(m_MessagePrefab)) as GameObject;
+		box.transform.parent = m_MessageParentTr;
+		box.transform.localPosition = Vector3.zero;
+		box.transform.localScale = Vector3.one;
+		box.SetActive(true);
 
 		int depth = 1;
 		for(int i = 0; i < m_MessageList.Count; i++)
@@ -37,7 +37,7 @@ public class MessageManager : SingletonMonoBehaviour<MessageManager>
 				depth = m_MessageList[i].m_Depth + 1;
 		}
 
-		UI_Message message = obj.GetComponent<UI_Message>();
+		UI_Message message = box.GetComponent<UI_Message>();
 		message.Set(title, text, okDelegates, withCancel, cancelDelegates, depth);
 		m_MessageList.Add(message);
 		return message;

@@ -16,9 +16,9 @@ public class SingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBehaviour
 				m_Instance = (T)FindObjectOfType(typeof(T));
 				if(m_Instance == null)
 				{
-					GameObject obj = new GameObject(typeof(T).Name);
-					DontDestroyOnLoad(obj);
-					m_Instance = obj.AddComponent<T>();
+					GameObject holder = new GameObject(typeof(T).Name);
+					DontDestroyOnLoad(holder);
+					m_Instance = holder.AddComponent<T>();
 				}
 			}
 			return m_Instance;
