@@ -44,12 +44,12 @@ public class TableManager : SingletonMonoBehaviour<TableManager>
 	// One row per line, cells by tab; the first row names the properties
 	List<T> LoadTable<T>(string name) where T : new()
 	{
-		List<T> ret = new List<T>();
+		List<T> rows = new List<T>();
 		TextAsset asset = Resources.Load("Table/" + name) as TextAsset;
 		if(asset == null)
 		{
 			Debug.Log("TableManager: no table " + name);
-			return ret;
+			return rows;
 		}
 
 		string[] lines = asset.text.Split('\n');
@@ -80,9 +80,9 @@ public class TableManager : SingletonMonoBehaviour<TableManager>
 				else if(cells[c].Length > 0)
 					columns[c].SetValue(row, Convert.ChangeType(cells[c], columns[c].PropertyType, CultureInfo.InvariantCulture), null);
 			}
-			ret.Add(row);
+			rows.Add(row);
 		}
-		return ret;
+		return rows;
 	}
 
 	static bool IsSame(string a, string b)
@@ -115,23 +115,23 @@ public class TableManager : SingletonMonoBehaviour<TableManager>
 			if(!IsSame(tb.Idx, key))
 				continue;
 
-			string ret = null;
+			string text = null;
 			switch(language)
 			{
-			case Language.kr:	ret = tb.KR;	break;
-			case Language.us:	ret = tb.US;	break;
-			case Language.jp:	ret = tb.JP;	break;
-			case Language.cn:	ret = tb.CN;	break;
-			case Language.tw:	ret = tb.TW;	break;
-			case Language.ru:	ret = tb.RU;	break;
-			case Language.pt:	ret = tb.PT;	break;
-			case Language.es:	ret = tb.ES;	break;
-			case Language.vn:	ret = tb.VN;	break;
-			case Language.th:	ret = tb.TH;	break;
+			case Language.kr:	text = tb.KR;	break;
+			case Language.us:	text = tb.US;	break;
+			case Language.jp:	text = tb.JP;	break;
+			case Language.cn:	text = tb.CN;	break;
+			case Language.tw:	text = tb.TW;	break;
+			case Language.ru:	text = tb.RU;	break;
+			case Language.pt:	text = tb.PT;	break;
+			case Language.es:	text = tb.ES;	break;
+			case Language.vn:	text = tb.VN;	break;
+			case Language.th:	text = tb.TH;	break;
 			}
-			if(string.IsNullOrEmpty(ret))
-				ret = tb.US;
-			return ret;
+			if(string.IsNullOrEmpty(text))
+				text = tb.US;
+			return text;
 		}
 		return key;		// no row: the key itself
 	}
@@ -249,13 +249,13 @@ public class TableManager : SingletonMonoBehaviour<TableManager>
 	// Tuning options of a car type for one part type (Front, Side, Back, Top, Wheel, Body_Color, Pattern, NameBoard, NameColor)
 	public List<TBCarTunning> GetCarTunningList(string carType, string type)
 	{
-		List<TBCarTunning> ret = new List<TBCarTunning>();
+		List<TBCarTunning> options = new List<TBCarTunning>();
 		for(int i = 0; i < m_CarTunningList.Count; i++)
 		{
 			if(IsSame(m_CarTunningList[i].Car, carType) && IsSame(m_CarTunningList[i].Type, type))
-				ret.Add(m_CarTunningList[i]);
+				options.Add(m_CarTunningList[i]);
 		}
-		return ret;
+		return options;
 	}
 	#endregion
 
@@ -327,13 +327,13 @@ public class TableManager : SingletonMonoBehaviour<TableManager>
 	// Missions of one sort ("Time")
 	public List<TBMission> GetMissionList(string sort)
 	{
-		List<TBMission> ret = new List<TBMission>();
+		List<TBMission> missions = new List<TBMission>();
 		for(int i = 0; i < m_MissionList.Count; i++)
 		{
 			if(IsSame(m_MissionList[i].Sort, sort))
-				ret.Add(m_MissionList[i]);
+				missions.Add(m_MissionList[i]);
 		}
-		return ret;
+		return missions;
 	}
 	#endregion
 
