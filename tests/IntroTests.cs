@@ -1,11 +1,11 @@
-// The intro scene's jobs, start-up and entering the lobby, run from the host.
+// The intro scene: start-up and entering the lobby, run from the host.
 using System.Globalization;
 using System.IO;
 using Xunit;
 
 public class IntroTests
 {
-	// Start-up: no save file yet (the harmless mistake): the start goes on, the touch prompt shows after
+	// Start-up: no save file yet: the start goes on, the touch prompt shows after
 	// m_WaitTouchDealy (3 s) and the language comes from the machine; with a save the saved language stays, with an
 	// unreadable one it comes from the machine again.
 	[Fact]

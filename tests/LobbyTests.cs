@@ -1,4 +1,4 @@
-// The lobby's jobs and its screens, run from the host as a person would use them.
+// The lobby and its screens, run from the host as a person would use them.
 using System;
 using System.Linq;
 using Xunit;

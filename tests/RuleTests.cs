@@ -1,4 +1,4 @@
-// The rules the lobby jobs rest on (and saving and the tables): tables, items, save, play points, levels, message boxes, the object pool.
+// The rules the lobby rests on (and saving and the tables): tables, items, save, play points, levels, message boxes, the object pool.
 using System;
 using System.Collections.Generic;
 using Xunit;
@@ -75,9 +75,9 @@ public class RuleTests
 		}
 	}
 
-	// What the jobs change comes back from the save after a restart, the timers' times to the tick.
+	// What the game changes comes back from the save after a restart, the timers' times to the tick.
 	[Fact]
-	public void SaveAndLoadKeepWhatTheJobsChange()
+	public void SaveAndLoadKeepWhatTheGameChanges()
 	{
 		using (Game game = new Game())
 		{
