@@ -31,8 +31,6 @@ public class RaceTests
 		return game.Labels("UI_ScoreLabel_Main")[0];
 	}
 
-	static readonly System.Globalization.CultureInfo Culture = System.Globalization.CultureInfo.InvariantCulture;
-
 	static string[] Blocks(Game game)
 	{
 		return game.Get("TrackManager.m_TrackList").Trim('[', ']').Split(", ");
@@ -40,7 +38,7 @@ public class RaceTests
 
 	static float Number(Game game, string path)
 	{
-		return float.Parse(game.Get(path), Culture);
+		return float.Parse(game.Get(path), CultureInfo.InvariantCulture);
 	}
 
 	[Fact]
@@ -223,12 +221,12 @@ public class RaceTests
 		{
 			Race(game, "TrackRace", "add TrackRace/m_Track/Waypoints/CP1 VehicleWaypoint", "add TrackRace/m_Track/Waypoints/CP2 VehicleWaypoint",
 				"add TrackRace/m_Track/Waypoints WayPointCreater.m_LapCheckPointList=[\"@CP1\",\"@CP2\"]");
-			const string Line = "trigger CarEventReciever EventEnter LapCountCheck.m_CheckLap=true";
-			game.Run("trigger @CP1 Untagged VehicleParent", Line);
+			const string LapCheck = "trigger CarEventReciever EventEnter LapCountCheck.m_CheckLap=true";
+			game.Run("trigger @CP1 Untagged VehicleParent", LapCheck);
 			Assert.Equal("1", game.Get("GameManager.CurrLap"));
-			game.Run("trigger @CP2 Untagged VehicleParent", Line);
+			game.Run("trigger @CP2 Untagged VehicleParent", LapCheck);
 			Assert.Equal("2", game.Get("GameManager.CurrLap"));
-			game.Run(Line);
+			game.Run(LapCheck);
 			Assert.Equal("2", game.Get("GameManager.CurrLap"));
 		}
 	}
