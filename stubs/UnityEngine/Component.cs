@@ -88,8 +88,7 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
-			object result = Engine.Call(this, methodName, value);
-			IEnumerator routine = result as IEnumerator;
+			IEnumerator routine = Engine.Call(this, methodName, value) as IEnumerator;
 			return routine != null ? StartCoroutine(routine, methodName) : null;
 		}
 

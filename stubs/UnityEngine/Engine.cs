@@ -328,8 +328,7 @@ namespace UnityEngine
 		{
 			try
 			{
-				ParameterInfo[] ps = m.GetParameters();
-				return m.Invoke(c, ps.Length == 0 ? null : new object[] { value });
+				return m.Invoke(c, m.GetParameters().Length == 0 ? null : new object[] { value });
 			}
 			catch (TargetInvocationException e)
 			{

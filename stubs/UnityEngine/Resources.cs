@@ -138,10 +138,7 @@ namespace UnityEngine
 			File.WriteAllLines(m_Path, lines);
 		}
 	}
-}
 
-namespace UnityEngine
-{
 	/// <summary>Form data for a web request: nothing is sent, so the fields added to it are not kept.</summary>
 	public class WWWForm
 	{

@@ -146,8 +146,7 @@ namespace UnityEngine
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
-			Vector3 world = position + rotation * Vector3.Scale(lossyScale, p);
-			return world;
+			return position + rotation * Vector3.Scale(lossyScale, p);
 		}
 
 		public Vector3 InverseTransformPoint(Vector3 p)
