@@ -47,7 +47,7 @@ public class HostCommands
 		if (words.Count == 0)
 			return string.Empty;
 		List<string> args = words.GetRange(1, words.Count - 1);
-		int errors = Engine.Exceptions.Count;
+		int exceptionsBefore = Engine.Exceptions.Count;
 		string result;
 		try
 		{
@@ -62,8 +62,8 @@ public class HostCommands
 		{
 			result = "error: " + e.Message;
 		}
-		if (Engine.Exceptions.Count > errors)
-			result += " (" + (Engine.Exceptions.Count - errors) + " script exception(s))";
+		if (Engine.Exceptions.Count > exceptionsBefore)
+			result += " (" + (Engine.Exceptions.Count - exceptionsBefore) + " script exception(s))";
 		return result;
 	}
 
