@@ -925,7 +925,7 @@ public class LobbyController : MonoBehaviour {
 
 	void SetUIICons(CarInfo car)
 	{
-		string pool = "UI_CarPartsItem";
+		string itemFileName = "UI_CarPartsItem";
 		InitTunePrefabList();
 
 
@@ -939,7 +939,7 @@ public class LobbyController : MonoBehaviour {
 				{
 					string objName = car.m_CarType + "_F_" + m_CarTune_Front[i].List;
 					SingletonMonoBehaviour<SpawnManager>.Instance.Create(1, "CarParts", objName, m_DirCarBody+"/"+car.m_CarType, m_PartsParent.transform);
-					Transform prefabItem = SingletonMonoBehaviour<SpawnManager>.Instance.Spawn("PartsList_Icon", pool, "UI");
+					Transform prefabItem = SingletonMonoBehaviour<SpawnManager>.Instance.Spawn("PartsList_Icon", itemFileName, "UI");
 					prefabItem.name = m_CarTune_Front[i].Idx;
 					prefabItem.parent = m_UICarTune.m_PartsGrid.transform;
 					prefabItem.localPosition = new Vector3(i, 0, 0);
@@ -964,7 +964,7 @@ public class LobbyController : MonoBehaviour {
 				{
 					string objName = car.m_CarType + "_S_" + m_CarTune_Side[i].List;
 					SingletonMonoBehaviour<SpawnManager>.Instance.Create(1, "CarParts", objName, m_DirCarBody+"/"+car.m_CarType, m_PartsParent.transform);
-					Transform prefab = SingletonMonoBehaviour<SpawnManager>.Instance.Spawn("PartsList_Icon", pool, "UI");
+					Transform prefab = SingletonMonoBehaviour<SpawnManager>.Instance.Spawn("PartsList_Icon", itemFileName, "UI");
 					prefab.name = m_CarTune_Side[i].Idx;
 					prefab.parent = m_UICarTune.m_PartsGrid.transform;
 					prefab.localPosition = new Vector3(i, 0, 0);
@@ -988,7 +988,7 @@ public class LobbyController : MonoBehaviour {
 				{
 					string objName = car.m_CarType + "_B_" + m_CarTune_Rear[i].List;
 					SingletonMonoBehaviour<SpawnManager>.Instance.Create(1, "CarParts", objName, m_DirCarBody+"/"+car.m_CarType, m_PartsParent.transform);
-					Transform prefab = SingletonMonoBehaviour<SpawnManager>.Instance.Spawn("PartsList_Icon", pool, "UI");
+					Transform prefab = SingletonMonoBehaviour<SpawnManager>.Instance.Spawn("PartsList_Icon", itemFileName, "UI");
 					prefab.name = m_CarTune_Rear[i].Idx;
 					prefab.parent = m_UICarTune.m_PartsGrid.transform;
 					prefab.localPosition = new Vector3(i, 0, 0);
@@ -1012,7 +1012,7 @@ public class LobbyController : MonoBehaviour {
 				{
 					string objName = car.m_CarType + "_T_" + m_CarTune_Top[i].List;
 					SingletonMonoBehaviour<SpawnManager>.Instance.Create(1, "CarParts", objName, m_DirCarBody+"/"+car.m_CarType, m_PartsParent.transform);
-					Transform prefab = SingletonMonoBehaviour<SpawnManager>.Instance.Spawn("PartsList_Icon", pool, "UI");
+					Transform prefab = SingletonMonoBehaviour<SpawnManager>.Instance.Spawn("PartsList_Icon", itemFileName, "UI");
 					prefab.name = m_CarTune_Top[i].Idx;
 					prefab.parent = m_UICarTune.m_PartsGrid.transform;
 					prefab.localPosition = new Vector3(i, 0, 0);
@@ -1036,7 +1036,7 @@ public class LobbyController : MonoBehaviour {
 				{
 					string objName = SingletonMonoBehaviour<TableManager>.Instance.GetCarCommonParts(m_CarTune_Wheel[i].List).Object;
 					SingletonMonoBehaviour<SpawnManager>.Instance.Create(1, "CarParts", objName, "Car/Wheel", m_PartsParent.transform);
-					Transform prefab = SingletonMonoBehaviour<SpawnManager>.Instance.Spawn("PartsList_Icon", pool, "UI");
+					Transform prefab = SingletonMonoBehaviour<SpawnManager>.Instance.Spawn("PartsList_Icon", itemFileName, "UI");
 					prefab.name = m_CarTune_Wheel[i].Idx;
 					prefab.parent = m_UICarTune.m_PartsGrid.transform;
 					prefab.localPosition = new Vector3(i, 0, 0);
@@ -1122,7 +1122,7 @@ public class LobbyController : MonoBehaviour {
 			{
 				if(m_CarTune_Pattern[i].List != car.m_CarPartsName.m_Pattern)
 				{
-						Transform prefab = SingletonMonoBehaviour<SpawnManager>.Instance.Spawn("PartsList_Icon", pool, "UI");
+						Transform prefab = SingletonMonoBehaviour<SpawnManager>.Instance.Spawn("PartsList_Icon", itemFileName, "UI");
 						prefab.name = m_CarTune_Pattern[i].Idx;
 						prefab.parent = m_UICarTune.m_PartsGrid.transform;
 						prefab.localPosition = new Vector3(i, 0, 0);
@@ -1147,7 +1147,7 @@ public class LobbyController : MonoBehaviour {
 				{
 					string objName = SingletonMonoBehaviour<TableManager>.Instance.GetCarCommonParts(m_CarTune_NameBoard[i].List).Object;
 					SingletonMonoBehaviour<SpawnManager>.Instance.Create(1, "CarParts", objName, "Car/NameBoard", m_PartsParent.transform);
-					Transform prefab = SingletonMonoBehaviour<SpawnManager>.Instance.Spawn("PartsList_Icon", pool, "UI");
+					Transform prefab = SingletonMonoBehaviour<SpawnManager>.Instance.Spawn("PartsList_Icon", itemFileName, "UI");
 					prefab.name = m_CarTune_NameBoard[i].Idx;
 					prefab.parent = m_UICarTune.m_PartsGrid.transform;
 					prefab.localPosition = new Vector3(i, 0, 0);
