@@ -1320,8 +1320,8 @@ public class LobbyController : MonoBehaviour {
 			
 			DateTime endTime = SingletonMonoBehaviour<GameManager>.Instance.UserCarList[currCarNum].m_CarTune.m_TuneEndTime;
 			DateTime nowTime = SingletonMonoBehaviour<DataManager>.Instance.GetNowTime();
-			TimeSpan tp = endTime - nowTime;
-			if(tp.TotalSeconds < 0)
+			TimeSpan span = endTime - nowTime;
+			if(span.TotalSeconds < 0)
 			{
 				if(currCar)
 				{
