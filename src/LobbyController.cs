@@ -2118,8 +2118,7 @@ public class LobbyController : MonoBehaviour {
 		{
 			if(Singleton<GooglePlayManager>.Instance.m_LeaderBoardWriteComplete)
 			{
-				bool result = Singleton<GooglePlayManager>.Instance.ActiveLeaderBoard();
-				if(result)
+				if(Singleton<GooglePlayManager>.Instance.ActiveLeaderBoard())
 				{
 					Singleton<GooglePlayManager>.Instance.m_LeaderBoardWriteComplete = false;
 					SingletonMonoBehaviour<GameManager>.Instance.NewRecordBestScore = false;
