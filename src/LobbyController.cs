@@ -1767,7 +1767,6 @@ public class LobbyController : MonoBehaviour {
 
 	IEnumerator AbilityUpEvent(CarInfo car)
 	{
-		m_AbillityUp = true;
 		m_AbillityUp = AbillityStatupUISet(car);
 		while(true)
 		{

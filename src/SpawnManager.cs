@@ -197,9 +197,6 @@ public class SpawnManager : SingletonMonoBehaviour<SpawnManager>
 					info.m_PrefabName = fileName;
 					info.m_Directory = directory;
 					spawnPool.m_SpanwInfoList.Add(info);
-					if (!m_SpawnPools.Contains(spawnPool)) {
-						m_SpawnPools.Add(spawnPool);
-					}
 					spawnInfo = info;
 				} else {
 					// Setting parent
@@ -221,9 +218,6 @@ public class SpawnManager : SingletonMonoBehaviour<SpawnManager>
 				info.m_PrefabName = fileName;
 				info.m_Directory = directory;
 				spawnPool.m_SpanwInfoList.Add(info);
-				if (!m_SpawnPools.Contains(spawnPool)) {
-					m_SpawnPools.Add(spawnPool);
-				}
 				spawnInfo = info;
 			}
 		}

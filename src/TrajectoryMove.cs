@@ -150,7 +150,6 @@ public class TrajectoryMove : MonoBehaviour
 		trajectoryData.m_MoveObject.localPosition = Vector3.zero;
 
 		trajectoryData.m_StartTime = Time.time;
-		trajectoryData.m_EndPos = m_MoveEndPoint.position + carOffset;
 		
 		trajectoryData.m_Use = true;
 		trajectoryData.m_Run = true;
